@@ -1,0 +1,15 @@
+using Godot;
+using System.Numerics;
+using Vector3 = Godot.Vector3;
+
+namespace Welnevio;
+
+[Tool, GlobalClass,Icon("res://addons/welnevio_action_library/Icons/Scatterer.svg")]
+public partial class AbsoluteFoliagePriority:FoliagePriority
+{
+  /// <summary>
+  /// No range hint is set, so negative values are accepted in the inspector.
+  /// </summary>
+  [Export]
+  public int renderPriority;
+}

@@ -1,0 +1,9 @@
+using Godot;
+
+namespace Welnevio;
+
+[Tool, GlobalClass]
+public partial class AdjustmentsEffect:PostProcessVolumeEffect
+{
+
+}

@@ -1,0 +1,27 @@
+using Godot;
+using System.Collections.Generic;
+
+namespace Welnevio
+{
+  [Tool][GlobalClass]
+  public partial class ConstantMask: SpatialMask
+  {
+    [Export]
+    public float constantValue = 0.5f;
+
+    /// <summary>
+    /// Emits code only in the fragment phase; it needs no uniforms or libraries.
+    /// </summary>
+    public override List<ShaderCode> GetMaskCode( ShaderGenerationContext context, string contextName, string maskName  )
+    {
+      if ( context.isFragmentPhase )
+      {
+        // The float is interpolated with the current culture's formatting, so a locale with comma
+        // decimals would emit invalid shader code.
+        return ToCode( RegexUtility.Indent( $"{ maskName } = { constantValue };\n", "    ", true ) );
+      }
+
+      return null;
+    }
+  }
+}

@@ -1,0 +1,11 @@
+using Godot;
+using Welnevio;
+
+namespace Welnevio
+{
+  [Tool]
+  [GlobalClass]
+  public partial class HighlightFlag:SelectorFlag
+  {
+  }
+}

@@ -1,0 +1,46 @@
+using System;
+using Godot;
+
+namespace Welnevio;
+
+[Tool]
+[GlobalClass]
+public partial class OnSliderValueChange:Node
+{
+  [Export]
+  public HSlider slider;
+  
+  HSlider _connectedSlider;
+  
+  [Export]
+  public Action   onChange;
+
+  /// <summary>
+  /// Safe to call repeatedly: rewires only when slider was reassigned, and detaches the old handler
+  /// first so subscriptions never pile up.
+  /// </summary>
+  public void Update()
+  {
+    if( _connectedSlider == slider )
+    {
+      return;
+    }
+
+    if( _connectedSlider != null )
+    {
+      _connectedSlider.Changed -= OnChanged;
+    }
+
+    _connectedSlider = slider;
+
+    if( _connectedSlider != null )
+    {
+      _connectedSlider.Changed += OnChanged;
+    }
+  }
+  
+  void OnChanged()
+  {
+    Action.Trigger( onChange );
+  }
+}

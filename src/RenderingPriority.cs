@@ -1,0 +1,11 @@
+using Godot;
+using Godot.Collections;
+
+using Welnevio;
+namespace Welnevio;
+
+[Tool]
+[GlobalClass]
+public partial class RenderingPriority:Resource
+{
+}

@@ -1,0 +1,24 @@
+using Godot;
+
+namespace Welnevio;
+
+[Tool]
+[GlobalClass]
+[Icon( "res://addons/welnevio_action_library/Icons/SetNodeState.svg")]
+[ ScriptPath( "res://addons/welnevio_action_library/Runtime/Actions/Node/SetNodeStateSpecific.cs")]
+public partial class SetNodeStateSpecific:Action
+{
+	[Export] public Node target;
+	[Export] public NodeStateConfiguration configuration;
+
+	protected override void _OnTrigger()
+	{
+		// Deferred to idle time; nameof here names the method below, not the SetNodeState class.
+		CallDeferred( nameof( SetNodeState ) );
+	}
+
+	void SetNodeState()
+	{
+		NodeState.Configure( target, configuration );
+	}
+}

@@ -1,0 +1,11 @@
+using Godot;
+
+
+namespace Welnevio;
+
+[Tool]
+[GlobalClass]
+public partial class SphericalParticleMesh :Mesh
+{
+   
+}

@@ -1,0 +1,8 @@
+namespace Welnevio
+{
+    using Godot;
+    using Godot.Collections;
+
+    [Tool]
+    public partial class WelnevioPlugin:Node{}
+}
