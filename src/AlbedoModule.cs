@@ -44,7 +44,7 @@ namespace Welnevio
     {
       // Tinting is mapped onto the base class domain mode; without a tint only the texture value
       // is used.
-      _domainMode = useTint ? TextureModule.DomainMode.ValueTimesColor : TextureModule.DomainMode.ValueOnly;
+      _domainMode = useTint ? TextureModule.DomainMode.Texture_Scale : TextureModule.DomainMode.Texture;
       _textureFilter = filter;
       _srgb = srgb;
       _repeat = repeat;

@@ -70,7 +70,7 @@ public partial class AppPreset:Node
 
         // Every module sees a pass before the next pass starts. The main module goes first, then
         // the features in array order. Null entries are skipped.
-        var passes = new List< PresetPass >(){ PresetPass.Prefly, PresetPass.Prepare, PresetPass.Process, PresetPass.Post };
+        var passes = new List< PresetPass >(){ PresetPass.Prefly, PresetPass.Prepare, PresetPass.Structure, PresetPass.Process, PresetPass.Post };
 
         foreach( PresetPass pass in passes)
         {

@@ -86,40 +86,5 @@ namespace Welnevio
       return [];
     }
 
-    #region [Welnevio Action Library] Generated Code DO NOT EDIT!
-    public new partial class MethodName:FadingModifier.MethodName { new public static readonly global::Godot.StringName IsSameType = (StringName)"IsSameType";}
-    public new partial class PropertyName:FadingModifier.PropertyName { new public static readonly global::Godot.StringName mode = (StringName)"mode"; }
-    public new partial class SignalName:FadingModifier.SignalName {}
-    [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]
-    internal static new global::System.Collections.Generic.List<global::Godot.Bridge.MethodInfo> GetGodotMethodList()
-    {
-        return new global::System.Collections.Generic.List<global::Godot.Bridge.MethodInfo>(1)
-        { 
-            new global::Godot.Bridge.MethodInfo(CameraDistanceFading.MethodName.IsSameType, new global::Godot.Bridge.PropertyInfo((global::Godot.Variant.Type)1L, new global::Godot.StringName(""), (global::Godot.PropertyHint)0L, "", (global::Godot.PropertyUsageFlags)6, false), (global::Godot.MethodFlags)1, new global::System.Collections.Generic.List<global::Godot.Bridge.PropertyInfo>() { new global::Godot.Bridge.PropertyInfo((global::Godot.Variant.Type)24L, new global::Godot.StringName("modifier"), (global::Godot.PropertyHint)0L, "", (global::Godot.PropertyUsageFlags)6, new global::Godot.StringName("Resource"), false) }, null)
-        };
-    }
-    [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]
-    internal static new global::System.Collections.Generic.List<global::Godot.Bridge.PropertyInfo> GetGodotPropertyList()
-    {
-        return new global::System.Collections.Generic.List<global::Godot.Bridge.PropertyInfo>()
-        { new global::Godot.Bridge.PropertyInfo((global::Godot.Variant.Type)2L, new global::Godot.StringName(nameof(mode)), (global::Godot.PropertyHint)2L, "Near_Camera,Far_Camera", (global::Godot.PropertyUsageFlags)4102, true)
-        };
-    }
-
-
-    [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]
-    protected override void SaveGodotObjectData(global::Godot.Bridge.GodotSerializationInfo info)
-    {
-      base.SaveGodotObjectData(info);
-      info.AddProperty("mode", global::Godot.Variant.From<global::Welnevio.CameraDistanceFading.Mode>(this.mode));
-    }
-
-    [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]
-    protected override void RestoreGodotObjectData(global::Godot.Bridge.GodotSerializationInfo info)
-    {
-      base.RestoreGodotObjectData(info);
-      if (info.TryGetProperty("mode", out var __value_mode)) this.mode = __value_mode.As<global::Welnevio.CameraDistanceFading.Mode>();
-    }
-    #endregion
   }
 }

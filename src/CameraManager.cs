@@ -228,7 +228,7 @@ namespace Welnevio
          var rotation = c.GetCameraRotation();
 
          Vector3 cURight = rotation * Vector3.Up;
-         Vector3 cUForward = rotation * Vector3.Forward;
+         Vector3 cUForward = rotation * Vector3.Back;
          Vector3 cPosition = c.GetCameraPosition();
 
 
@@ -282,7 +282,7 @@ namespace Welnevio
          }
 
          Vector3 cURight = rotation * Vector3.Up;
-         Vector3 cUForward = rotation * Vector3.Forward;
+         Vector3 cUForward = rotation * Vector3.Back;
          Vector3 cPosition = c.GetCameraPosition();
 
 
@@ -492,7 +492,7 @@ namespace Welnevio
                }
 
                Vector3 cRight = rotation * Vector3.Up;
-               Vector3 cForward = rotation * Vector3.Forward;
+               Vector3 cForward = rotation * Vector3.Back;
 
                position    += p * c.GetCameraPosition();
                up          += p * cRight;

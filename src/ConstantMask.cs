@@ -16,9 +16,7 @@ namespace Welnevio
     {
       if ( context.isFragmentPhase )
       {
-        // The float is interpolated with the current culture's formatting, so a locale with comma
-        // decimals would emit invalid shader code.
-        return ToCode( RegexUtility.Indent( $"{ maskName } = { constantValue };\n", "    ", true ) );
+        return ToCode( RegexUtility.Indent( $"{ maskName } = { constantValue._G() };\n", "    ", true ) );
       }
 
       return null;

@@ -22,7 +22,7 @@ public partial class DefaultPostProcessingModule:FeatureModule
     {
         if( presetContext.pass == PresetPass.Structure )
         {
-            if( presetContext.appPreset.errorHandling == ErrorHandling.ReportAndAutoFix )
+            if( presetContext.appPreset.errorHandling == AppPreset.PresetErrorHandlingMode.Automatic_Fix )
             {
                 // Forces a WorldEnvironment to exist before the Process pass, which reads it
                 // without a null check.

@@ -53,23 +53,5 @@ namespace Welnevio
 
       return [];
     }
-    #region [Welnevio Action Library] Generated Code DO NOT EDIT!
-    public new partial class MethodName:FadingModifier.MethodName {}
-    public new partial class PropertyName:FadingModifier.PropertyName {  }
-    public new partial class SignalName:FadingModifier.SignalName {}
-
-
-    [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]
-    protected override void SaveGodotObjectData(global::Godot.Bridge.GodotSerializationInfo info)
-    {
-      base.SaveGodotObjectData(info);
-    }
-
-    [global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]
-    protected override void RestoreGodotObjectData(global::Godot.Bridge.GodotSerializationInfo info)
-    {
-      base.RestoreGodotObjectData(info);
-    }
-    #endregion
   }
 }

@@ -33,6 +33,36 @@ public partial class DirectionalInputIconDefinition:InputIconDefinition
         return index * 90;
     }
 
+    /// <summary>
+    /// The direction an icon points to, in the angles of GetAllTextures: right 0, down 90, left
+    /// 180, up 270. Stick halves map by axis and sign (Y grows downward), D-pad buttons by their
+    /// direction. Icons without a direction give -1.
+    /// </summary>
+    int GetAngleOfIcon( InputIcon icon )
+    {
+        if ( icon is GamePadButtonIcon buttonIcon )
+        {
+            return GetAngle( buttonIcon.button, JoyButton.DpadRight, JoyButton.DpadDown, JoyButton.DpadLeft, JoyButton.DpadUp );
+        }
+
+        if ( icon is GamePadAxisIcon axisIcon )
+        {
+            var isX = axisIcon.axis == JoyAxis.LeftX || axisIcon.axis == JoyAxis.RightX;
+            var isY = axisIcon.axis == JoyAxis.LeftY || axisIcon.axis == JoyAxis.RightY;
+
+            if ( ! isX && ! isY )
+            {
+                return -1;
+            }
+
+            return GetAngle( ( isX, axisIcon.type ),
+                ( true, GamePadAxisType.Positive ), ( false, GamePadAxisType.Positive ),
+                ( true, GamePadAxisType.Negative ), ( false, GamePadAxisType.Negative ) );
+        }
+
+        return -1;
+    }
+
     public override List<IconElement> GetIconElementsForIcon( InputIcon icon )
     {
         var elements = new List<IconElement>();

@@ -47,5 +47,5 @@ public partial class FancyOutlineMaterial:CustomMaterial
 	/// A preset loaded from a saved material file; the path must match the file name exactly,
 	/// spaces included.
 	/// </summary>
-	public static readonly CachedResource<FancyOutlineMaterial> ScanWhite500Ms20x = CustomMaterial.Cached<FancyOutlineMaterial>( "res://addons/welnevio_action_library/Runtime/Shading/Shaders/Effects/FancyOutline/FancyOutline Scan White 500ms 20x.material" ); 
+	public static readonly CachedResource<FancyOutlineMaterial> ScanWhite500Ms20x = CustomMaterial.Cached<FancyOutlineMaterial>( "res://addons/welnevio_action_library/Runtime/Shading/Shaders/Effects/FancyOutline/FancyOutline Scan White 500ms 20x.tres" ); 
 }

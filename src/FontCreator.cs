@@ -31,7 +31,7 @@ public partial class FontCreator:Node3D
     [Export]
     public float height;
 
-    [Export][ExportToolButton("Create Glyphs")]
+    [ExportToolButton("Create Glyphs")]
     public Callable createButton=> Callable.From( ()=> CreateGlyphs() );
 
     [Export]

@@ -34,7 +34,7 @@ public partial class FontDefinition:Resource
     =new Dictionary<string, float>();
 
 
-    [Export][ExportToolButton("Clear Cache")]
+    [ExportToolButton("Clear Cache")]
     public Callable refreshButton=> Callable.From( ()=> ClearCache() );
 
 

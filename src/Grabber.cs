@@ -100,8 +100,8 @@ public partial class Grabber:Node3D,SensorInputHandler
 
     void UpdateGrabbable()
     {
-        grabbable.grabTarget.GlobalPosition = Smoothing.Apply( positionSmoothing, grabOffset.GlobalPosition, timeLine.delta );
-        grabbable.grabTarget.SetGlobalQuaternion( Smoothing.Apply( rotationSmoothing, grabOffset.GlobalQuaternion(), timeLine.delta ) );
+        grabbable.grabTarget.GlobalPosition = Smoothing.Apply( positionSmoothing, grabOffset.GlobalPosition, TimeLineManager.Ensure( timeLine ).delta );
+        grabbable.grabTarget.SetGlobalQuaternion( Smoothing.Apply( rotationSmoothing, grabOffset.GlobalQuaternion(), TimeLineManager.Ensure( timeLine ).delta ) );
         // Clearing the velocities stops momentum from moving the body between ticks.
         grabbable.rigidBody3D.LinearVelocity = Godot.Vector3.Zero;
         grabbable.rigidBody3D.AngularVelocity = Godot.Vector3.Zero;

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Globalization;
+using System.Reflection;
 
 namespace Welnevio
 {
@@ -669,6 +671,216 @@ namespace Welnevio
             sb.Append(options.indent);
             sb.Append("]");
             return sb.ToString();
+        }
+    }
+
+    /// <summary>
+    /// Reads JSON text into JSONData (through JSONLexer) and writes objects as JSON text.
+    /// </summary>
+    public static class JSON
+    {
+        class Token
+        {
+            public JSONLexerEventType type;
+            public int offset;
+            public int length;
+        }
+
+        /// <summary>
+        /// Returns null when the lexer reports an error or the tokens do not form one JSON value.
+        /// </summary>
+        public static JSONData Parse( string source )
+        {
+            var tokens = new List<Token>();
+            var failed = false;
+
+            new JSONLexer().Lex( source, ( type, offset, length ) =>
+            {
+                if( JSONLexer.IsErrorType( type ) )
+                {
+                    failed = true;
+                }
+                else if( type != JSONLexerEventType.DONE_SUCCESS )
+                {
+                    tokens.Add( new Token(){ type = type, offset = offset, length = length } );
+                }
+            });
+
+            if( failed )
+            {
+                return null;
+            }
+
+            var index = 0;
+            var result = ParseValue( source, tokens, ref index );
+
+            return index == tokens.Count ? result : null;
+        }
+
+        static JSONData ParseValue( string source, List<Token> tokens, ref int index )
+        {
+            if( index >= tokens.Count )
+            {
+                return null;
+            }
+
+            var token = tokens[ index ];
+            index++;
+
+            switch( token.type )
+            {
+                case JSONLexerEventType.OBJECT_START: return ParseObject( source, tokens, ref index );
+                case JSONLexerEventType.ARRAY_START: return ParseArray( source, tokens, ref index );
+                case JSONLexerEventType.STRING: return new JSONValue( JSONStringConverter.Read( source, token.offset, token.length ) );
+                case JSONLexerEventType.TRUE: return new JSONValue( true );
+                case JSONLexerEventType.FALSE: return new JSONValue( false );
+                case JSONLexerEventType.NULL: return new JSONValue( (string) null );
+                case JSONLexerEventType.NUMBER:
+                {
+                    double number;
+                    var text = source.Substring( token.offset, token.length );
+
+                    if( double.TryParse( text, NumberStyles.Float, CultureInfo.InvariantCulture, out number ) )
+                    {
+                        return new JSONValue( number );
+                    }
+
+                    return null;
+                }
+            }
+
+            return null;
+        }
+
+        static JSONObject ParseObject( string source, List<Token> tokens, ref int index )
+        {
+            var jsonObject = new JSONObject();
+
+            if( Next( tokens, index, JSONLexerEventType.OBJECT_END ) )
+            {
+                index++;
+                return jsonObject;
+            }
+
+            while( index < tokens.Count )
+            {
+                var key = tokens[ index ];
+
+                if( key.type != JSONLexerEventType.IDENTIFIER || ! Next( tokens, index + 1, JSONLexerEventType.IDENTIFIER_SEPERATOR ) )
+                {
+                    return null;
+                }
+
+                index += 2;
+
+                var value = ParseValue( source, tokens, ref index );
+
+                if( value == null )
+                {
+                    return null;
+                }
+
+                jsonObject.Set( JSONStringConverter.Read( source, key.offset, key.length ), value );
+
+                if( Next( tokens, index, JSONLexerEventType.OBJECT_END ) )
+                {
+                    index++;
+                    return jsonObject;
+                }
+
+                if( ! Next( tokens, index, JSONLexerEventType.ARRAY_SEPERATOR ) )
+                {
+                    return null;
+                }
+
+                index++;
+            }
+
+            return null;
+        }
+
+        static JSONArray ParseArray( string source, List<Token> tokens, ref int index )
+        {
+            var jsonArray = new JSONArray();
+
+            if( Next( tokens, index, JSONLexerEventType.ARRAY_END ) )
+            {
+                index++;
+                return jsonArray;
+            }
+
+            while( index < tokens.Count )
+            {
+                var value = ParseValue( source, tokens, ref index );
+
+                if( value == null )
+                {
+                    return null;
+                }
+
+                jsonArray.Push( value );
+
+                if( Next( tokens, index, JSONLexerEventType.ARRAY_END ) )
+                {
+                    index++;
+                    return jsonArray;
+                }
+
+                if( ! Next( tokens, index, JSONLexerEventType.ARRAY_SEPERATOR ) )
+                {
+                    return null;
+                }
+
+                index++;
+            }
+
+            return null;
+        }
+
+        static bool Next( List<Token> tokens, int index, JSONLexerEventType type )
+        {
+            return index < tokens.Count && tokens[ index ].type == type;
+        }
+
+        /// <summary>
+        /// Writes the public fields of obj as one JSON object: numbers, booleans and strings as
+        /// they are, null as null and anything else (enums, references) by its ToString.
+        /// </summary>
+        public static string StringifyObject( object obj )
+        {
+            var jsonObject = new JSONObject();
+
+            foreach( var field in obj.GetType().GetFields( BindingFlags.Public | BindingFlags.Instance ) )
+            {
+                jsonObject.Set( field.Name, ToJSONValue( field.GetValue( obj ) ) );
+            }
+
+            return jsonObject.Stringify( new StringifyOptions() );
+        }
+
+        static JSONValue ToJSONValue( object value )
+        {
+            if( value == null )
+            {
+                return new JSONValue( (string) null );
+            }
+
+            if( value is bool )
+            {
+                return new JSONValue( (bool) value );
+            }
+
+            if( value is string || value is Enum )
+            {
+                return new JSONValue( value.ToString() );
+            }
+
+            if( value is IConvertible && Type.GetTypeCode( value.GetType() ) != TypeCode.Char && Type.GetTypeCode( value.GetType() ) != TypeCode.DateTime )
+            {
+                return new JSONValue( Convert.ToDouble( value, CultureInfo.InvariantCulture ) );
+            }
+
+            return new JSONValue( value.ToString() );
         }
     }
 }

@@ -251,7 +251,7 @@ public partial class MassRenderer:Node3D
 	{
 		if ( combinedMesh == null ){ combinedMesh = Nodes.CreateChild<MeshInstance3D>( this ); }
 
-		var combinedGeometry = new MeshGeometry( vertices:true, uv:true, normals:false, uv2:false );
+		var combinedGeometry = new MeshGeometry( true, true, false, false );
 		// Only an ArrayMesh gives geometry here; the vertices of every copy are baked in with its
 		// transform.
 		var genericMeshGeometry = MeshGeometry.From( mesh as ArrayMesh );

@@ -64,7 +64,7 @@ namespace Welnevio
 			}
 			_lastInput = value;
 				
-         
+            UpdateSensorUsage();
         }
 	}
 }

@@ -14,9 +14,6 @@ namespace Welnevio
     [Export]
     public int maxHits = 3;
 
-    int numCollisions;
-    List<CollisionData> collisions = new List<CollisionData>();
-
     public enum UpdateMode
     {
       Process,
@@ -104,12 +101,12 @@ namespace Welnevio
     {
       // Grows the list on demand and reuses its entries, so steady updates allocate nothing once
       // enough slots exist.
-      while( collisions.Count <= i )
+      while( _collisions.Count <= i )
       {
-        collisions.Add( new CollisionData() );
+        _collisions.Add( new CollisionData() );
       }
 
-      return collisions[ i ];
+      return _collisions[ i ];
     }
 
     private void ResolveCollisions()
@@ -128,16 +125,16 @@ namespace Welnevio
       rayParameters.From = pos;
       rayParameters.To = endPos;
 
-      // Only the first numCollisions slots are valid this update; older entries past that count
+      // Only the first _noCollisions slots are valid this update; older entries past that count
       // are stale.
-      numCollisions = 0;
+      _noCollisions = 0;
 
       // Each pass excludes the body just hit, so the next query finds the one behind it; at most
       // maxHits queries run, and unselected hits still use up a pass.
       for( var i = 0; i < maxHits; i ++ )
       {
         rayParameters.Exclude = exclude;
-        var collisionData = GetCollisionData( numCollisions );
+        var collisionData = GetCollisionData( _noCollisions );
         collisionData.Get( rayParameters, state );
 
         // A miss ends the scan, as does a hit farther than rayLength from this node.
@@ -151,7 +148,7 @@ namespace Welnevio
 
         if( IsSelected( collisionData ) )
         {
-          numCollisions ++;
+          _noCollisions ++;
         }
       }
     }

@@ -82,9 +82,10 @@ public partial class NinePatchUIImageType:UIImageType
   protected override void _Assign( UIImage image )
   {
     // Assigning the same image twice keeps its existing material, so border values already set on
-    // it are not lost.
+    // it are not lost; it is attached again, as the image drops its material before each assign.
     if ( _materials.ContainsKey( image ) )
     {
+      image.Material = _materials[ image ];
       return;
     }
 

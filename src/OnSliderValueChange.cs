@@ -28,18 +28,31 @@ public partial class OnSliderValueChange:Node
 
     if( _connectedSlider != null )
     {
-      _connectedSlider.Changed -= OnChanged;
+      _connectedSlider.ValueChanged -= OnChanged;
     }
 
     _connectedSlider = slider;
 
     if( _connectedSlider != null )
     {
-      _connectedSlider.Changed += OnChanged;
+      _connectedSlider.ValueChanged += OnChanged;
     }
   }
   
-  void OnChanged()
+  /// <summary>
+  /// Keeps the connection in step with the slider export while the game runs.
+  /// </summary>
+  public override void _Process( double delta )
+  {
+    if( Engine.IsEditorHint() )
+    {
+      return;
+    }
+
+    Update();
+  }
+
+  void OnChanged( double value )
   {
     Action.Trigger( onChange );
   }

@@ -38,6 +38,6 @@ public partial class OutlineMaterial:CustomMaterial
 	/// Presets are static and cached, so every caller gets the same loaded resource; editing it
 	/// changes all of its users.
 	/// </summary>
-	public static readonly CachedResource<OutlineMaterial> BoldYellow = CustomMaterial.Cached<OutlineMaterial>( "res://addons/welnevio_action_library/Runtime/Shading/Shaders/Effects/Outline/Outline Bold Yellow.material" );
-	public static readonly CachedResource<OutlineMaterial> ThinWhite = CustomMaterial.Cached<OutlineMaterial>( "res://addons/welnevio_action_library/Runtime/Shading/Shaders/Effects/Outline/Outline Thin White.material" );
+	public static readonly CachedResource<OutlineMaterial> BoldYellow = CustomMaterial.Cached<OutlineMaterial>( "res://addons/welnevio_action_library/Runtime/Shading/Shaders/Effects/Outline/Outline Bold Yellow.tres" );
+	public static readonly CachedResource<OutlineMaterial> ThinWhite = CustomMaterial.Cached<OutlineMaterial>( "res://addons/welnevio_action_library/Runtime/Shading/Shaders/Effects/Outline/Outline Thin White.tres" );
 }

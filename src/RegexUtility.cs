@@ -53,6 +53,15 @@ public static class RegexUtility
       return result;
     }
 
+    /// <summary>
+    /// Text of group index, or null when the group did not take part in the match.
+    /// </summary>
+    public static string Group(this Match match, int index)
+    {
+      var group = match.Groups[index];
+      return group.Success ? group.Value : null;
+    }
+
     public static bool Matches(this string source, string regexPattern, RegexOptions options = RegexOptions.None)
     {
        var regex = new Regex(regexPattern, options);
@@ -429,7 +438,7 @@ public static class RegexUtility
       {
         var index = valueString.Length - 1 - i;
 
-        if( i % 4 == 3)
+        if( i != 0 && i % 3 == 0 )
         {
           result.Append( seperator );
         }

@@ -21,8 +21,7 @@ namespace Welnevio
 		/// </summary>
 		Vector2 currentPoint;
 		/// <summary>
-		/// Stored before the relative offset is applied, so for relative curves it holds the raw
-		/// relative value, not an absolute point.
+		/// Absolute last control point of the previous curve, reflected by smooth curves.
 		/// </summary>
 		Vector2 lastControlPoint;
 		/// <summary>
@@ -45,8 +44,7 @@ namespace Welnevio
 		}
 
 		/// <summary>
-		/// Command letters without a case here, including "S", "s", "T" and "t", are ignored and
-		/// produce no step.
+		/// Command letters without a case here are ignored and produce no step.
 		/// </summary>
 		public void ProcessNext( SVGPathCommand command )
 		{
@@ -76,10 +74,20 @@ namespace Welnevio
 					case "c":
 						ProcessCubicTo( command );
 					break;
+
+					case "S":
+					case "s":
+						ProcessSCubicTo( command );
+					break;
 					
 					case "Q":
 					case "q":
 						ProcessQuadraticTo( command );
+					break;
+
+					case "T":
+					case "t":
+						ProcessTQuadraticTo( command );
 					break;
 				
 					case "A" :
@@ -326,16 +334,14 @@ namespace Welnevio
 			instruction.endPoint.X = x;
 			instruction.endPoint.Y = y;
 
-			// Recorded before the relative offset, so after a relative curve this is still a
-			// relative value.
-			lastControlPoint = instruction.controlPoint2;
-
 			if( relative )
 			{
 				instruction.controlPoint1 += currentPoint;
 				instruction.controlPoint2 += currentPoint;
 				instruction.endPoint += currentPoint;	
 			}
+
+			lastControlPoint = instruction.controlPoint2;
 
 			currentPoint = instruction.endPoint;
 			DispatchInstruction();
@@ -407,15 +413,15 @@ namespace Welnevio
 			instruction.endPoint.X = x;
 			instruction.endPoint.Y = y;
 
-			// Quadratic steps share lastControlPoint with cubic steps, so the most recent curve of
-			// either kind sets it.
-			lastControlPoint = instruction.controlPoint1;
-
 			if( relative )
 			{
 				instruction.controlPoint1 += currentPoint;
 				instruction.endPoint += currentPoint;	
 			}
+
+			// Quadratic steps share lastControlPoint with cubic steps, so the most recent curve of
+			// either kind sets it.
+			lastControlPoint = instruction.controlPoint1;
 
 			currentPoint = instruction.endPoint;
 			DispatchInstruction();

@@ -11,7 +11,7 @@ public partial class Sampler2DPropertyName: ShaderPropertyName
 {
   public override Godot.RenderingServer.GlobalShaderParameterType GetParameterType()
   {
-    return Godot.RenderingServer.GlobalShaderParameterType.Sampler2DArray;
+    return Godot.RenderingServer.GlobalShaderParameterType.Sampler2D;
   }
 
   public void Set(Material material, Texture2D value)

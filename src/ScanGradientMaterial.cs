@@ -57,5 +57,5 @@ public readonly CustomMaterialProperty<Texture2D> scanTexture;
 	/// <summary>
 	/// A shared cached preset; changes made to it reach every user of White.
 	/// </summary>
-	public static readonly CachedResource<ScanGradientMaterial> White = CustomMaterial.Cached<ScanGradientMaterial>( "res://addons/welnevio_action_library/Runtime/Shading/Shaders/Effects/ScanGradient/ScanGradient White.material" );
+	public static readonly CachedResource<ScanGradientMaterial> White = CustomMaterial.Cached<ScanGradientMaterial>( "res://addons/welnevio_action_library/Runtime/Shading/Shaders/Effects/ScanGradient/ScanGradient White.tres" );
 }

@@ -52,7 +52,7 @@ namespace Welnevio
             lastActiveDevice == keyboardDevice;
 
         public bool isControllerLastActive =>
-            lastActiveDevice == gamePadDevice;
+            lastActiveDevice is GamePadDevice;
 
         public SensorDevice lastActiveDevice
         {
@@ -188,6 +188,14 @@ namespace Welnevio
             }
         }
 
+        public override void _Ready()
+        {
+            if ( initializeOnReady )
+            {
+                Initialize();
+            }
+        }
+
         public void Initialize()
         {
             _startTime = DateTime.Now;
@@ -278,7 +286,7 @@ namespace Welnevio
             }
 
             // Uses the single SensorManager in the scene; when none is found every scene node is
-            // logged.
+            // logged and nothing is registered.
             SensorManager manager = Unique<SensorManager>.Get();
             
             if ( manager == null )
@@ -287,6 +295,8 @@ namespace Welnevio
                 (
                     n => Nodes.LogInfo( n )
                 );
+
+                return;
             }
 
             foreach ( Sensor s in sensors )

@@ -18,10 +18,7 @@ public partial class SetActiveCamera:CameraSlotSelector
 
 	[ExportToolButton("Set Reference Name")]
 	public Callable setReferencedNameButton
-	{
-		get
-		{
-			return Callable.From
+	=> Callable.From
 			(
 				() =>
 				{
@@ -35,8 +32,6 @@ public partial class SetActiveCamera:CameraSlotSelector
 					Name = "Set Active Camera " + virtualCamera.Name;
 				}
 			);
-		}
-	}
 	
 
 	/// <summary>

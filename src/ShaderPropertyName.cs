@@ -38,7 +38,7 @@ public abstract partial class ShaderPropertyName: Godot.Resource
     _SetStandardValue( m, value );
   }
 
-  public T _Get <[MustBeVariant] T>(Material material, T fallback)
+  public T _Get <[MustBeVariant] T>(Material material, T fallback = default)
   {
     var shaderMaterial = material as ShaderMaterial;
 

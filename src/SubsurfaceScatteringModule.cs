@@ -57,7 +57,7 @@ namespace Welnevio
     }
     public override void GrabValues()
     {
-      _domainMode = useScale ? DomainMode.SAMPLE_TENSOR : DomainMode.SAMPLE;
+      _domainMode = useScale ? DomainMode.Texture_Scale : DomainMode.Texture;
 
       _textureFilter = filter;
       _repeat = repeat;

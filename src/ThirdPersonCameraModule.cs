@@ -12,7 +12,7 @@ public partial class ThirdPersonCameraModule:FeatureModule
         {
             // Under auto-fix, requests a camera manager so one exists when the Process pass looks
             // it up.
-            if( presetContext.appPreset.errorHandling == ErrorHandling.ReportAndAutoFix )
+            if( presetContext.appPreset.errorHandling == AppPreset.PresetErrorHandlingMode.Automatic_Fix )
             {
                 presetContext.appPreset.mainModule.cameraManager = true;
             }

@@ -31,7 +31,7 @@ namespace Welnevio
 		
 		float _lastTimeScale = 1f;
 
-		QueueList<Action> _processCallbacks = new QueueList<Action>();
+		QueueList<System.Action> _processCallbacks = new QueueList<System.Action>();
 
 		public override void _Ready()
 		{
@@ -68,12 +68,12 @@ namespace Welnevio
 			_inProcess = false;
 		}
 
-		public void AddProcessCallback( Action a )
+		public void AddProcessCallback( System.Action a )
 		{
 			_processCallbacks.QueueInsert( a );
 		}
 
-		public void RemoveProcessCallback( Action a )
+		public void RemoveProcessCallback( System.Action a )
 		{
 			_processCallbacks.QueueRemoval( a );
 		}

@@ -145,7 +145,8 @@ namespace Welnevio
 				_callbackAdditions.Clear();
 			}
 
-			// Every registered callback runs each forward frame. This method has no removal path.
+			// Every registered callback runs each forward frame until it is flagged done.
+			callbacks.RemoveAll( c => c.done );
 			callbacks.ForEach( c => c.callback( c ) );
 		}
 
@@ -243,8 +244,8 @@ namespace Welnevio
 				var isEndInSpan = playheadRange.Contains( spans[ i ].end );
 
 				// The type depends on which span edges fall inside this frame's playhead range:
-				// both edges gives CompletelyInside, only start gives Start, only end gives End,
-				// and neither gives InSpan.
+				// both edges gives CompletelyInside (followed by End), only start gives Start, only
+				// end gives End, and neither gives InSpan.
 				var updateType = TimeLineSpanUpdateType.InSpan;
 
 				if( isStartInSpan && isEndInSpan )
@@ -264,6 +265,11 @@ namespace Welnevio
 
 				spans[ i ].wasInside = true;
 				spans[ i ].callback( spans[ i ], updateType );
+
+				if( updateType == TimeLineSpanUpdateType.CompletelyInside )
+				{
+					spans[ i ].callback( spans[ i ], TimeLineSpanUpdateType.End );
+				}
 			}
 
 			if( removeIndices != null )
@@ -383,9 +389,9 @@ namespace Welnevio
 
 		public float duration => end - start;
 		/// <summary>
-		/// Clamped to 0..1. A span with start == end divides by zero.
+		/// Clamped to 0..1. A span with start == end is at 1 once its start is reached.
 		/// </summary>
-		public float phase => Mathf.Clamp( ( timeLine.position - start ) / duration, 0, 1 );
+		public float phase => duration <= 0 ? ( timeLine.position >= start ? 1 : 0 ) : Mathf.Clamp( ( timeLine.position - start ) / duration, 0, 1 );
 		public Action<TimeLineSpan, TimeLineSpanUpdateType> callback;
 	}
 
@@ -418,7 +424,7 @@ namespace Welnevio
 			return result;
 		}
 
-		public static int FindIndex<T>(T[] values, Func<T, bool> predicate)
+		public static int FindIndex<T>(this T[] values, Func<T, bool> predicate)
 		{
 			if(values == null)
 			{
@@ -518,7 +524,7 @@ namespace Welnevio
 			return false;
 		}
 
-		public static T[] AddEntry<T>( T[] values, T other )
+		public static T[] AddEntry<T>( this T[] values, T other )
 		{
 			var newValues = new T[values.Length + 1];
 
@@ -617,6 +623,36 @@ namespace Welnevio
 
 			return true;
 		}
+
+		/// <summary>
+		/// Index of the entry whose value is nearest to value; -1 for an empty array.
+		/// </summary>
+		public static int ClosestIndex<T>( this T[] values, float value, Func<T, float> getValue )
+		{
+			return SecondClosestIndex( values, -1, value, getValue );
+		}
+
+		/// <summary>
+		/// Index of the entry nearest to value other than closestIndex; -1 if there is none.
+		/// </summary>
+		public static int SecondClosestIndex<T>( this T[] values, int closestIndex, float value, Func<T, float> getValue )
+		{
+			int index = -1;
+			float distance = float.PositiveInfinity;
+
+			for( int i = 0; i < values.Length; i += 1 )
+			{
+				var d = Math.Abs( getValue( values[ i ] ) - value );
+
+				if( i != closestIndex && ( index == -1 || d < distance ) )
+				{
+					index = i;
+					distance = d;
+				}
+			}
+
+			return index;
+		}
 	}
 
 	public class Async
@@ -681,7 +717,7 @@ namespace Welnevio
 			return last;
 		}
 
-		public static double DoIfExceeded( double last, Action action, double waitTime = 1.0 / 60.0 )
+		public static double DoIfExceeded( double last, System.Action action, double waitTime = 1.0 / 60.0 )
 		{
 			if( Time.GetTicksMsec() / 1000.0 - last > waitTime )
 			{

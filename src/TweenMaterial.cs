@@ -41,22 +41,14 @@ public partial class TweenMaterial:SequenceAction, Animator
 
   [ExportToolButton("Assign To-Material")]
   public Callable AssignToMaterialButton
-  {
-    get
-    {
-      return Callable.From( ()=>
+  => Callable.From( ()=>
       {
         MaterialSurfaceContainer.SetMaterialInSlot(target, index, slot, toMaterial);
       });
-    }    
-  }
 
   [ExportToolButton("Log Material Delta")]
   public Callable GetMaterialDeltaButton
-  {
-    get
-    {
-      return Callable.From
+  => Callable.From
       ( 
         ()=> 
         {
@@ -64,8 +56,6 @@ public partial class TweenMaterial:SequenceAction, Animator
           Nodes.LogInfo(this, "Delta", MaterialDelta.Create(fromMaterial,toMaterial));
         }
       );
-    }    
-  }
 
   protected override void _OnTrigger()
   {

@@ -35,10 +35,7 @@ public partial class UI:Control
 
 	[ExportGroup("Functions")]
 	[ExportToolButton("Mouse:Stop => Pass")]
-	public Callable StopToPassButton
-	{
-		get { return Callable.From( () => { MakeStopToPass(); } ); }
-	}
+	public Callable StopToPassButton => Callable.From( () => { MakeStopToPass(); } );
 
 	[Export]
 	public Node[] stopToPassRoots = Array.Empty<Node>();
@@ -69,6 +66,7 @@ public partial class UI:Control
 		});
 		
 		_customDisposers = new List<ICustomDisposer>();
+		base.Dispose( disposing );
 	}	
 
 

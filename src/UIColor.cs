@@ -114,7 +114,7 @@ namespace Welnevio
       var settings = UIStyle.GetTransitionSettings( container, property, shaderPropertyName );
       
       propertyTransition.value = uiColor;
-      propertyTransition.timeLine = UI.GetTimeLine( control, settings.timeLine );
+      propertyTransition.timeLine = UI.GetTimeLine( control, settings?.timeLine );
       propertyTransition.transitioning = false;
 
       container.GetActiveUIColorTransitions().Add( propertyTransition );

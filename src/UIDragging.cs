@@ -216,6 +216,7 @@ namespace Welnevio
 					{
 						instance.ui.onInputEvent.AddAction(instance.onDragging);
 						instance.ui.onProcess.AddAction(instance.onProcess);
+						instance.hasDraggingCallback = true;
 					}
 				};
 

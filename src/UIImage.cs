@@ -209,6 +209,7 @@ namespace Welnevio
 		protected override void Dispose( bool disposing )
         {
 			_selectorFlagReferenceCounter.Clear();
+			base.Dispose( disposing );
         }
 
 		private MapList<UISelectorFlag, string> _selectorFlagReferenceCounter = new MapList<UISelectorFlag, string>();
@@ -623,11 +624,10 @@ namespace Welnevio
             int textureWidth = Texture.GetWidth();
             int textureHeight = Texture.GetHeight();
 
-            // The texture's pixel size is the default, and one percent of it is the unit for
-            // percentage values. Example: a texture 256 wide gives a default of 256 and a 50%
-            // width of 128.
-            float w = UINumber.Compute( this, UIStyleNumberProperty.Width, textureWidth, textureWidth / 100.0f );
-            float h = UINumber.Compute( this, UIStyleNumberProperty.Height, textureHeight, textureHeight / 100.0f );
+            // The texture's pixel size is the default and the base of percentage values. Example: a
+            // texture 256 wide gives a default of 256 and a 50% width of 128.
+            float w = UINumber.Compute( this, UIStyleNumberProperty.Width, textureWidth, textureWidth );
+            float h = UINumber.Compute( this, UIStyleNumberProperty.Height, textureHeight, textureHeight );
             Size = new Vector2( w, h );
 
             // Modulation and shader values are only written after the material checks below pass,

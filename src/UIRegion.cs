@@ -336,11 +336,12 @@ namespace Welnevio
 			SetSelectorFlagReference( flag, reference, false );
 		}
 		/// <summary>
-		/// Only clears the reference sets. The base Dispose is not called from here.
+		/// Clears the reference sets before the base releases the node.
 		/// </summary>
 		protected override void Dispose( bool disposing )
 		{
 			_selectorFlagReferenceCounter.Clear();
+			base.Dispose( disposing );
 		}
 
 		/// <summary>

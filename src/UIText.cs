@@ -325,7 +325,10 @@ namespace Welnevio
 
 
         protected override void Dispose( bool disposing )
-            => _selectorFlagReferenceCounter.Clear();
+        {
+            _selectorFlagReferenceCounter.Clear();
+            base.Dispose( disposing );
+        }
 
         public void AddUISelectorFlag( UISelectorFlag flag, string reference = "" )
            => SetSelectorFlagReference( flag , reference , true );
@@ -616,7 +619,7 @@ namespace Welnevio
             if( ui.fontSizeChanged || ! cachedLabelSettings.wasCreated )
             {
                 cachedLabelSettings.fontSize.alternative = UINumber.em( this );
-                cachedLabelSettings.fontSize.relative = UINumber.em( this ) / 100f;
+                cachedLabelSettings.fontSize.relative = UINumber.em( this );
             }
 
             cachedLabelSettings.fontSize.Compute( this );
@@ -669,10 +672,10 @@ namespace Welnevio
                     Vector2 minimumSize = GetMinimumSize();
                     AutowrapMode = TextServer.AutowrapMode.Word;
 
-                    // Takes one hundredth of the measured size as the relative unit, in the same
-                    // way the font size cache uses one hundredth of em.
-                    float minX = UINumber.Compute( this, UIStyleNumberProperty.Width,  minimumSize.X, minimumSize.X / 100f );
-                    float minY = UINumber.Compute( this, UIStyleNumberProperty.Height, minimumSize.Y, minimumSize.Y / 100f );
+                    // The measured size is the base of percentage values, as em is for the font
+                    // size.
+                    float minX = UINumber.Compute( this, UIStyleNumberProperty.Width,  minimumSize.X, minimumSize.X );
+                    float minY = UINumber.Compute( this, UIStyleNumberProperty.Height, minimumSize.Y, minimumSize.Y );
 
                     // The width is capped at the smaller of the unwrapped width and the styled
                     // width. For example, text 300 wide on one line with a styled width of 200
@@ -689,8 +692,8 @@ namespace Welnevio
             {
                 Vector2 minSize = GetMinimumSize();
                 
-                float x = UINumber.Compute(  this, UIStyleNumberProperty.Width,  minSize.X, minSize.X / 100f );
-                float y = UINumber.Compute(  this, UIStyleNumberProperty.Height, minSize.Y, minSize.Y / 100f );
+                float x = UINumber.Compute(  this, UIStyleNumberProperty.Width,  minSize.X, minSize.X );
+                float y = UINumber.Compute(  this, UIStyleNumberProperty.Height, minSize.Y, minSize.Y );
                 
                 Size = new Vector2( x,y );
             }

@@ -17,7 +17,7 @@ namespace Welnevio
     public static readonly String effectsPath = "res://addons/welnevio_action_library/Runtime/Rendering/Compositor/CompositorEffects";
     
     [ExportToolButton("Clear Caches")]
-    public Callable clearCachesButton  {  get { return Callable.From( () => ClearCaches()  ) ;   }}
+    public Callable clearCachesButton => Callable.From( () => ClearCaches()  );
 
     public static String Path( String path )
     {

@@ -16,21 +16,17 @@ public partial class CCImporter:Node
 
 	[ExportToolButton( "Import" )]
 	public Callable ImportButton 
-	{
-		get{ return Callable.From( () => 
+		=> Callable.From( () => 
 			{
 				Import();
-			});}
-	}
+			});
 
 	[ExportToolButton( "Set Materials" )]
 	public Callable SetMaterialsButton 
-	{
-		get{ return Callable.From( () => 
+		=> Callable.From( () => 
 			{
 				SetMaterials();
-			});}
-	}
+			});
 
 	CCImportFile importFile;
 

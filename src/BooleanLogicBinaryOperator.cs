@@ -1,0 +1,12 @@
+namespace Welnevio
+{
+	public enum BooleanLogicBinaryOperator
+	{
+		AND,
+		OR,
+		XOR,
+		NOR,
+		NAND,
+		XNOR
+	}
+}

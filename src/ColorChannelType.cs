@@ -1,0 +1,11 @@
+namespace Welnevio
+{
+  public enum ColorChannelType
+  {
+    Red,
+    Green,
+    Blue,
+    Alpha,
+    Luminance
+  }
+}

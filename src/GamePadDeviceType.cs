@@ -1,0 +1,6 @@
+namespace Welnevio;
+
+public enum GamePadDeviceType
+{
+    Generic
+}

@@ -1,0 +1,8 @@
+namespace Welnevio
+{
+  public enum HighlightActionType
+  {
+    Start,
+    End
+  }
+}

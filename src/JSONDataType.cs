@@ -1,0 +1,12 @@
+namespace Welnevio
+{
+	public enum JSONDataType
+	{
+		OBJECT,
+		ARRAY,
+		STRING,
+		NUMBER,
+		BOOLEAN,
+		NULL
+	}
+}

@@ -1,0 +1,7 @@
+namespace Welnevio;
+
+public class KeyFrame<T>
+{
+	public float time;
+	public T data;
+}

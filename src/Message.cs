@@ -1,0 +1,8 @@
+namespace Welnevio
+{
+  public class Message
+  {
+    public MessageType type;
+    public string content;
+  }
+}

@@ -1,0 +1,7 @@
+namespace Welnevio
+{
+  public enum NetworkTransportType
+  {
+    Never_Networked
+  }
+}

@@ -1,0 +1,7 @@
+namespace Welnevio
+{
+	public static class SVGAttributeName
+	{
+		public static readonly XMLAttributeName d = XMLAttributeName.Create( "d" );
+	}
+}

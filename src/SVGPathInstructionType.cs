@@ -1,0 +1,12 @@
+namespace Welnevio
+{
+	public enum SVGPathInstructionType
+	{
+		MoveTo,
+		LineTo,
+		QuadraticBezierTo,
+		CubicBezierTo,
+		ArcTo,
+		Close
+	}
+}

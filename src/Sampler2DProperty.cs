@@ -1,0 +1,32 @@
+using Godot;
+
+namespace Welnevio
+{
+  [Tool]
+  [GlobalClass]
+  public partial class Sampler2DProperty:ShaderProperty
+  {
+    [Export] public Sampler2DPropertyName propertyName;
+    [Export] public Texture2D value;
+
+    public override ShaderPropertyName GetPropertyName()
+    {
+      return propertyName;
+    }
+
+    public override Variant GetValue()
+    {
+      return value;
+    }
+
+    public override RenderingServer.GlobalShaderParameterType GetParameterType()
+    {
+      return propertyName.GetParameterType();
+    }
+
+    public override void Apply( Material material )
+    {
+      propertyName.Set( material, value );
+    }
+  }
+}

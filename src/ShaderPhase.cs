@@ -1,0 +1,14 @@
+namespace Welnevio
+{
+  /// <summary>
+  /// In the order the sections appear in a generated shader.
+  /// </summary>
+  public enum ShaderPhase
+  {
+    RenderMode,
+    Includes,
+    Variables,
+    Vertex,
+    Fragment
+  }
+}

@@ -1,0 +1,15 @@
+namespace Welnevio
+{
+  public enum ShaderShapeType
+  {
+    Point,
+    Sphere,
+    Box,
+    RoundBox,
+    Line,
+    Capsule,
+    RoundCone,
+    Triangle,
+    Quad
+  }
+}

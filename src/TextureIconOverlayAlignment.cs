@@ -1,0 +1,9 @@
+namespace Welnevio;
+
+public enum TextureIconOverlayAlignment
+{
+    None,
+    Left,
+    Right,
+    Unspecified
+}

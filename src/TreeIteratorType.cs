@@ -1,0 +1,10 @@
+namespace Welnevio
+{
+  /// <summary>
+  /// Which nodes a TreeIterator visits.
+  /// </summary>
+  public enum TreeIteratorType
+  {
+    DirectChildren
+  }
+}

@@ -1,0 +1,9 @@
+namespace Welnevio
+{
+  public enum VertexTransformSpace
+  {
+    Object,
+    World,
+    View
+  }
+}

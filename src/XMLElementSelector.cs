@@ -1,0 +1,7 @@
+namespace Welnevio
+{
+	public interface XMLElementSelector
+	{
+		bool Selects( XMLElementNode elementNode );
+	}
+}

@@ -1,0 +1,7 @@
+namespace Welnevio
+{
+  public interface iEnablable
+  {
+    bool IsEnabled();
+  }
+}
