@@ -24,7 +24,10 @@ namespace Welnevio
 			return new Box2( min, max );
 		}
 
-		public static Box2 With( float x, float y, float w, float h )
+		/// <summary>
+		/// Box of size (w, h) with its minimum corner at (x, y).
+		/// </summary>
+		public static Box2 With( float w, float h, float x, float y )
 		{
 			return new Box2( new Vector2( x, y ), new Vector2( x + w, y + h ) );
 		}

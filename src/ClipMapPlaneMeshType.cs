@@ -143,7 +143,7 @@ namespace Welnevio
             }
 
             int exponent = MathX.NextPowerOfTwoExponent( desiredCells );
-            int power = exponent * exponent;
+            int power = 1 << exponent;
 
             return power;
         }

@@ -30,7 +30,7 @@ namespace Welnevio
 		/// Half-width of the central difference in TangentAt; the tangent is not normalised, so its
 		/// length scales with this value.
 		/// </summary>
-		private float _tangentSamplingRange = Mathf.Pow( 10, -8 ); 
+		private float _tangentSamplingRange = Mathf.Pow( 10, -3 ); 
 		/// <summary>
 		/// Cumulative arc lengths at evenly spaced t, cached until ClearCurveLengths or a request
 		/// for a different division count.
@@ -70,9 +70,9 @@ namespace Welnevio
 			
 			float total = step;
 			
-			// With i starting at 0 the first ring samples t itself twice, so steps = 1 with
-			// fallOff 0.5 gives weights 1, 0.5, 0.5 normalised to 0.5, 0.25, 0.25, all at t.
-			for ( int i = 0; i < steps; i++ )
+			// Ring i samples t -/+ stepSize * i; steps = 1 with fallOff 0.5 gives weights 1, 0.5,
+			// 0.5 normalised to 0.5, 0.25, 0.25.
+			for ( int i = 1; i <= steps; i++ )
 			{
 				var p0 = PoseAt( t - stepSize * i );
 				var p1 = PoseAt( t + stepSize * i );
@@ -333,7 +333,7 @@ namespace Welnevio
 	            // distance rather than in t.
 	            float param = ComputeTforNormalizedCurveLength( t);
 
-	            f.tangent = TangentAt( param );
+	            f.tangent = TangentAt( param ).Normalized();
 	            
 	            frames.Add( f );
 	        }
@@ -383,8 +383,6 @@ namespace Welnevio
 
 	        var t = tangent.Cross( tangentUnitComponent).Normalized();
 	        
-	        // The tangent is not normalised here, so this normal and the binormal carry its length
-	        // rather than unit length.
 	        frames[ 0 ].normal = tangent.Cross( t );
 	        frames[ 0 ].binormal = tangent.Cross( frames[ 0 ].normal );
 	    }
@@ -413,10 +411,10 @@ namespace Welnevio
 		    		// [-1,1].
 		    		float computedAngle = Mathf.Acos( Mathf.Clamp( p.tangent.Dot( f.tangent), -1, 1 ) );
 			
-			        var t3d = new Transform3D();
+			        var t3d = Transform3D.Identity;
 			        t3d = t3d.Rotated( a, computedAngle ); 
 			        
-			        f.normal = f.normal * t3d;
+			        f.normal = t3d * f.normal;
 			    }		        
 		        
 		        
@@ -429,7 +427,7 @@ namespace Welnevio
 	            var cornersAreClosedComputed = Mathf.Acos( Mathf.Clamp( frames[ 0 ].normal .Dot( frames[ frames.Count - 1 ].normal ), -1, 1) );
 	            // Total mismatch angle between first and last normal, shared out so frame i is
 	            // corrected by i times this share.
-	            cornersAreClosedComputed /=  frames.Count ;
+	            cornersAreClosedComputed /=  frames.Count - 1 ;
 
 	            // The sign of the mismatch follows which way the last normal lies around the first
 	            // tangent.
@@ -441,10 +439,10 @@ namespace Welnevio
 
 	            for ( int i = 1; i < frames.Count; i ++ ) 
 	            {
-			        var t3d = new Transform3D();
+			        var t3d = Transform3D.Identity;
 			        t3d = t3d.Rotated( frames[i].tangent, cornersAreClosedComputed * i);
 			        
-			        frames[ i ].normal = frames[ i ].normal * t3d; 
+			        frames[ i ].normal = t3d * frames[ i ].normal; 
 			        
 			        frames[ i ].binormal = frames[ i ].tangent.Cross( frames[ i ].normal);
 	            }

@@ -9,7 +9,6 @@ namespace Welnevio
 	[Tool]
 	[GlobalClass]
 	[Icon( "res://addons/welnevio_action_library/Icons/SensorGroup.svg" ) ]
-	[ScriptPath("res://addons/welnevio_action_library/Runtime/Sensors/DeviceFilters/DefaultSensorDeviceSelector.cs")]
 	public partial class DefaultSensorDeviceSelector : SensorDeviceSelector
 	{
 		[Export()]

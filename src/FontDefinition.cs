@@ -3,8 +3,6 @@ using System.Collections.Generic;
 
 namespace Welnevio;
 
-#if TOOLS
-
 [Tool][GlobalClass]
 public partial class FontDefinition:Resource
 {
@@ -123,4 +121,3 @@ public partial class FontDefinition:Resource
         return defaultWidth;
     }
 }
-#endif

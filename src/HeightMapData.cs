@@ -87,7 +87,7 @@ public class HeightMapData
     // A larger strength shrinks the vertical component and so tilts the normal more steeply.
     var s =  1f / ( float ) ( strength );
 
-    var normal = - new Vector3( dX, s, dY ).Normalized();
+    var normal = new Vector3( -dX, s, -dY ).Normalized();
 
     return normal;    
   }

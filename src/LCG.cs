@@ -3,8 +3,9 @@ using System;
 namespace Welnevio
 {
 	/// <summary>
-	/// Linear congruential generator (32 bit state, Numerical Recipes constants). The same seed
-	/// gives the same sequence on every platform.
+	/// Linear congruential generator (32 bit state, Numerical Recipes constants). The seed is
+	/// mixed before it becomes the state, so seeds on a regular grid do not give first values on a
+	/// regular grid. The same seed gives the same sequence on every platform.
 	/// </summary>
 	public class LCG : SeedableRandomEngine
 	{
@@ -31,7 +32,16 @@ namespace Welnevio
 		public override void SetSeed( int seed )
 		{
 			_seed = seed;
-			_state = (uint) seed;
+
+			// MurmurHash3's finalizer.
+			var h = unchecked( (uint) seed );
+			h ^= h >> 16;
+			h = unchecked( h * 0x85ebca6bu );
+			h ^= h >> 13;
+			h = unchecked( h * 0xc2b2ae35u );
+			h ^= h >> 16;
+
+			_state = h;
 		}
 
 		public int GetSeed()

@@ -110,11 +110,11 @@ namespace Welnevio
 				int segmentCount = Mathf.CeilToInt( dir.Length() / minSpace );
 				
 				
-				// Each segment adds segmentCount-1 points starting at its own start point; its end
+				// Each segment adds segmentCount points starting at its own start point; its end
 				// is added by the next segment or the final Add.
-				for ( int j = 0; j < (segmentCount - 1); j ++ )
+				for ( int j = 0; j < segmentCount; j ++ )
 				{
-					float frac = j / (float)( segmentCount -1 );
+					float frac = j / (float) segmentCount;
 					
 					newList.Add( line.PositionAt( frac ) );
 				}
@@ -188,9 +188,7 @@ namespace Welnevio
 				
 				if ( startParameter <= parameter && parameter <= endParameter )
 				{
-					// The in-segment fraction is parameter-startParameter, which spans only
-					// stepSize, not 0..1.
-					tPoint += segLength * ( parameter - startParameter  );
+					tPoint += segLength * ( parameter - startParameter  ) / stepSize;
 					
 					return tPoint / length;
 				}
@@ -348,9 +346,7 @@ namespace Welnevio
 				line.start = points[ i ];
 				line.end = points[ i + 1 ];
 				
-				// The parameter is not clamped, so a point beside a segment's extension can report
-				// a position off the segment.
-				float param = line.ClostestParameterToPoint( point );
+				float param = Mathf.Clamp( line.ClostestParameterToPoint( point ), 0, 1 );
 				
 				var p = line.GetPointAtParameter( param );
 				

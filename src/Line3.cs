@@ -39,7 +39,7 @@ namespace Welnevio
 		}
 
 		/// <summary>
-		/// Parameter of the closest point on the segment, clamped to 0..1; a zero-length segment
+		/// Unclamped projection parameter on the infinite line (as Line2); a zero-length segment
 		/// gives 0.
 		/// </summary>
 		public float ClostestParameterToPoint( Vector3 p )
@@ -52,12 +52,15 @@ namespace Welnevio
 				return 0;
 			}
 
-			return Mathf.Clamp( ( p - start ).Dot( d ) / lengthSquared, 0, 1 );
+			return ( p - start ).Dot( d ) / lengthSquared;
 		}
 
+		/// <summary>
+		/// Closest point on the segment itself.
+		/// </summary>
 		public Vector3 ClosestPointToPoint( Vector3 p )
 		{
-			return GetPointAtParameter( ClostestParameterToPoint( p ) );
+			return GetPointAtParameter( Mathf.Clamp( ClostestParameterToPoint( p ), 0, 1 ) );
 		}
 
 		public float DistanceToPoint( Vector3 p )

@@ -1,4 +1,3 @@
-#if TOOLS
 using Godot;
 
 namespace Welnevio;
@@ -28,4 +27,3 @@ public partial class Manual_BakingFDSettings:_XX_BakingFDSettings
 		};
 	}
 }
-#endif

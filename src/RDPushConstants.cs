@@ -185,17 +185,15 @@ public class RDPushConstants
 			if ( _bytes == null || _bytes.Length != _pushConstantsSize )
 				_bytes = new byte[ _pushConstantsSize ];
 
-			// All stored values are written, not just those since Reset, so after a shorter refill
-			// the old tail values stay inside the packed data.
-			for (int i = 0; i < _floats.Count; i++)
+			for (int i = 0; i < _floatIndex; i++)
 				Array.Copy( BitConverter.GetBytes( _floats[ i ] ), 0, _bytes, i * 4, 4 );
 
-			var offset = _floats.Count * 4;
+			var offset = _floatIndex * 4;
 
-			for (int i = 0; i < _ints.Count; i++)
+			for (int i = 0; i < _intIndex; i++)
 				Array.Copy( BitConverter.GetBytes( _ints[ i ] ), 0, _bytes, i * 4 + offset, 4 );
 
-			offset += _ints.Count * 4;
+			offset += _intIndex * 4;
 			
 			// Zeroes the padding after the last value.
 			for ( var i= offset; i < _bytes.Length; i++)

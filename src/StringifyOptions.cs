@@ -5,7 +5,7 @@ namespace Welnevio
 	/// </summary>
 	public class StringifyOptions
 	{
-		public string indentUnit = "  ";
+		string indentUnit = "  ";
 		int _level = 0;
 
 		public string indent { get; private set; } = "";

@@ -133,7 +133,7 @@ public partial class TextureMerger:Node
 
         if ( SourceMode.MultiBaker == sourceMode )
         {
-            var textures = Arrays.Map( multiBaker.GetAllViewports().ToArray(), (s) => new ViewportTexture(){ ViewportPath = s.GetPath() } );
+            var textures = Arrays.Map( multiBaker.GetAllViewports().ToArray(), (s) => s.GetTexture() );
             _textures.AddRange( textures );
         }
 
@@ -144,7 +144,7 @@ public partial class TextureMerger:Node
                 sourceViewports = Nodes.GetAll< SubViewport >( sourceViewportsContainer ).ToArray();
             }
 
-            var textures = Arrays.Map( sourceViewports, (s) => new ViewportTexture(){ ViewportPath = s.GetPath() } );
+            var textures = Arrays.Map( sourceViewports, (s) => s.GetTexture() );
             _textures.AddRange( textures );
         }
     }

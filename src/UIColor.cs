@@ -2,7 +2,7 @@ using Godot;
 
 namespace Welnevio
 {
-  [Tool,GlobalClass,ScriptPath( "res://addons/welnevio_action_library/Runtime/UI/Styling/UIColor.cs" )]
+  [Tool,GlobalClass]
   public partial class UIColor:Resource
   {
     /// <summary>

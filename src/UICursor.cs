@@ -2,7 +2,7 @@ using Godot;
 
 namespace Welnevio
 {
-  [Tool,GlobalClass,ScriptPath( "res://addons/welnevio_action_library/Runtime/UI/Styling/UICursor.cs" )]
+  [Tool,GlobalClass]
   public partial class UICursor:Resource
   {
     [Export]

@@ -1,4 +1,3 @@
-#if TOOLS
 using Godot;
 
 namespace Welnevio;
@@ -18,4 +17,3 @@ public partial class _XX_BakingFDSettings:Resource
 		return Vector2.Zero;
 	}
 }
-#endif

@@ -1,0 +1,12 @@
+namespace Welnevio;
+
+public enum BakingTargetType
+{
+	Albedo,
+	Normals,
+	ORM,
+	Depth,
+	Lit,
+	UV,
+	Custom
+}

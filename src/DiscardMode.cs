@@ -1,0 +1,11 @@
+namespace Welnevio
+{
+	/// <summary>
+	/// Which side of a discarder's shape loses its points.
+	/// </summary>
+	public enum DiscardMode
+	{
+		DiscardInside,
+		DiscardOutside
+	}
+}
