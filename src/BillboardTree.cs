@@ -128,9 +128,9 @@ public partial class BillboardTree:Node3D
 
             this.LogInfo( "index:", rowIndex, "leaves:", leaves, l, lookAt );
 
-            mg.Add( leaf );
+            leaf.NormalsLookAt( lookAt);
             
-            mg.NormalsLookAt( lookAt);
+            mg.Add( leaf );
 
             // The back face is a flipped clone so both sides of the card shade as if they face
             // outward.

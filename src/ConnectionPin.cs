@@ -1,4 +1,3 @@
-#if TOOLS
 using Godot;
 
 namespace Welnevio;
@@ -52,4 +51,3 @@ public partial class ConnectionPin:Node3D
 	[Export]
 	public bool moveToMaxZ = false;
 }
-#endif

@@ -48,6 +48,28 @@ namespace Welnevio
 
     MeshGeometry meshGeometry;
     DeformerMappingData[] deformerMappings = new DeformerMappingData[]{};
+
+    /// <summary>
+    /// update deforms once, updateAlways every frame; the source mappings are made on the first
+    /// run and again when updateSourceMesh is ticked.
+    /// </summary>
+    public override void _Process( double delta )
+    {
+      if( ! update && ! updateAlways )
+      {
+        return;
+      }
+
+      update = false;
+
+      if( updateSourceMesh || meshGeometry == null )
+      {
+        updateSourceMesh = false;
+        CreateSourceMappings();
+      }
+
+      CreateDeformed();
+    }
  
 
     DeformerMappingData CreateSourceMapping( Spline s, Vector3 worldPosition, Vector3 worldNormal  )
@@ -150,10 +172,8 @@ namespace Welnevio
 
         for( var s = 0; s < deformerSplines.Length; s++ )
         {
-          // Mappings were stored with a stride of sourceSplines.Length, so this index only lines
-          // up when deformerSplines has the same length, with each target spline matching the
-          // source spline at the same position.
-          var deformerMapping                   = deformerMappings[ i * deformerSplines.Length + s ];
+          // Each target spline takes the mapping of the source spline at the same position.
+          var deformerMapping                   = deformerMappings[ i * sourceSplines.Length + s ];
 
           var curve                             = deformerSplines[s].GetCurve();
           

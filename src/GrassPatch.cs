@@ -661,11 +661,11 @@ namespace Welnevio
  
         Vector3 norm = Vector3.Back;
 
-        // Rings thinner than 0.005 at the first or the i == bladeSegments - 1 ring collapse to one
-        // centre vertex, and the index loop below shifts by one to match.
+        // Rings thinner than 0.005 at the first or the last ring collapse to one centre vertex,
+        // and the index loop below shifts by one to match.
         if ( allowEndsTriangle && width < 0.005f ) 
         {
-          if ( i == 0 || i == bladeSegments -1)
+          if ( i == 0 || i == bladeSegments )
           {
             mg.vertices.Add( new Vector3( 0, y, z ) );
             mg.normals.Add( norm );     
@@ -678,7 +678,7 @@ namespace Welnevio
             {
               allowEndsStart = true;
             }
-            if ( i == bladeSegments -1 )
+            if ( i == bladeSegments )
             {
               allowEndsEnd = true;
             }

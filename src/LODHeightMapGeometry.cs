@@ -23,6 +23,9 @@ public partial class LODHeightMapGeometry:LODParent
   [Export]public int levels = 6;
   [Export]public Material material;
 
+  [ExportToolButton( "Create" )]
+  public Callable CreateButton => Callable.From( () => { Create(); } );
+
   public void Create()
   {
     var heightMapData = HeightMapData.Create( resolution, resolution );

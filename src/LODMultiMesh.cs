@@ -19,8 +19,7 @@ namespace Welnevio
     [Export] public float downMax = 0.1f;
 
     /// <summary>
-    /// These arrays must be refreshed by CacheTransforms whenever InstanceCount changes, or the
-    /// indexing in _Process goes out of range.
+    /// Filled by CacheTransforms, which _Process calls again whenever InstanceCount changes.
     /// </summary>
     [Export] private Vector3[] cachedOrigins;
     /// <summary>
@@ -49,6 +48,12 @@ namespace Welnevio
     public override void _Process( double delta )
     {
       var camera = GetViewport().GetCamera3D();
+
+      if( camera == null )
+      {
+        return;
+      }
+
       var distance = (camera.GlobalPosition - GlobalPosition).Length();
 
       if( Mathf.Abs( _distance - distance ) < distanceTreshold )
@@ -66,6 +71,11 @@ namespace Welnevio
       if( multiMesh == null )
       {
         return;
+      }
+
+      if( cachedOrigins == null || cachedOrigins.Length != multiMesh.InstanceCount )
+      {
+        CacheTransforms();
       }
 
       if( distance >= cullDistance )

@@ -17,7 +17,14 @@ public partial class LODMultiMeshInstance3D:MultiMeshInstance3D
 
 	public override void _Process( double delta )
 	{
-		var d = (GetViewport().GetCamera3D().GlobalPosition - GlobalPosition ).Length();
+		var camera = GetViewport().GetCamera3D();
+
+		if ( camera == null )
+		{
+			return;
+		}
+
+		var d = (camera.GlobalPosition - GlobalPosition ).Length();
 		// Fraction is 0 at cullDistance - cullRange or nearer and 1 at cullDistance or beyond;
 		// defaults give 0 up to 3000 and 1 from 5000.
 		var f1 = MathX.NormalizeClamped( d, cullDistance - cullRange , cullDistance );

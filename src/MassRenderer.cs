@@ -263,6 +263,8 @@ public partial class MassRenderer:Node3D
 			combinedGeometry.Add( genericMeshGeometry, t );
 		}
 
+		combinedMesh.Mesh = combinedGeometry.GenerateMesh();
+
 		if (materialOveride != null )
 		{
 			combinedMesh.MaterialOverride = materialOveride;

@@ -406,10 +406,9 @@ namespace Welnevio
 					
 					geo.Add( sGeo );
 
-					// When not combining meshes, each surface of an atlased material becomes its
-					// own instance placed by the source transform, since the vertices were not
-					// transformed.
-					if( isCombinedMaterial && !combineMeshes )
+					// When not combining meshes, each surface becomes its own instance placed by
+					// the source transform, since the vertices were not transformed.
+					if( !combineMeshes )
 					{
 						geo.Apply( meshModifiers ).GenerateMesh( Mesh.PrimitiveType.Triangles, arrayMesh );
 

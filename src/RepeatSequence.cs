@@ -23,6 +23,7 @@ public partial class RepeatSequence:SequenceAction
     protected override void _OnTrigger()
     {
         int id = DispatchStart();
+        stopSignal = false;
 
         // A plain action sends no finish event, so it runs once and the sequence ends at once.
         if( ( action is SequenceAction ) == false )

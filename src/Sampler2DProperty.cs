@@ -21,7 +21,7 @@ namespace Welnevio
 
     public override RenderingServer.GlobalShaderParameterType GetParameterType()
     {
-      return propertyName.GetParameterType();
+      return RenderingServer.GlobalShaderParameterType.Sampler2D;
     }
 
     public override void Apply( Material material )

@@ -109,13 +109,16 @@ public partial class TreeGenerator:Node3D
 
     /// <summary>
     /// Builds either one combined branch mesh and one combined leaf mesh, or, in debug mode, one
-    /// MeshInstance3D per branch and per leaf. It reads random, so GenerateBranches must have run
-    /// first in this session.
+    /// MeshInstance3D per branch and per leaf. Without a GenerateBranches run in this session it
+    /// uses the saved branches and a generator seeded with seed.
     /// </summary>
     async Task GenerateMesh()
     {
         double time = Async.StartTimer();
 
+        // After a reload only the saved branches are left; the mesh pass reads them from there.
+        if( _branches.Count == 0 ){ _branches = branches.ToList(); }
+        random ??= LCG.WithSeed( seed );
 
         MeshGeometry mg = new MeshGeometry(true, true, false, false );
 
@@ -349,7 +352,7 @@ public partial class TreeGenerator:Node3D
         {
             walker = new CustomTreeWalker<TreeBranch>(
                 tb => _branches[ tb.parent ],
-                ( tb, childIndex ) => _branches[ childIndex ],
+                ( tb, childIndex ) => _branches[ tb.children[ childIndex ] ],
                 tb => tb.children.Count()
             );
         }

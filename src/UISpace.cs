@@ -3,7 +3,8 @@ using Godot;
 namespace Welnevio;
 
 /// <summary>
-/// A gap in a flow layout as wide as a text space, 0.29 em, and one em high.
+/// A gap in a flow layout as wide as a text space, 0.29 em. It has no height, so it never changes
+/// the height of its line.
 /// </summary>
 [Tool]
 [GlobalClass]
@@ -12,8 +13,6 @@ public partial class UISpace:Control
 {
     public void Update()
     {
-        var em = UINumber.em( this );
-
-        Size = new Vector2( em * 0.29f, em );
+        Size = new Vector2( UINumber.em( this ) * 0.29f, 0 );
     }
 }

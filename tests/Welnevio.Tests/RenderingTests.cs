@@ -57,6 +57,9 @@ public class RenderingTests
 		Assert.False( context.HasError() );
 
 		context.Error( "Invalid shader", "a.glsl" );
+		Assert.Equal( MessageType.Error, context.messages[ 1 ].type );
+		Assert.Equal( "Invalid shader a.glsl", context.messages[ 1 ].content );
+
 		context.messages.Clear();
 
 		Assert.True( context.HasError() );
@@ -131,8 +134,8 @@ public class RenderingTests
 		Assert.Equal( 0.5f, flipped.min.Y );
 		Assert.Equal( 0f, flipped.max.Y );
 
-		var box = TextureMerger.GetUVAlignmentBoxFor( new Vector2I( 3, 2 ), 4 );
-		Assert.Equal( rectangle.min, box.min );
-		Assert.Equal( rectangle.max, box.max );
+		var box = TextureMerger.GetUVAlignmentBoxFor( new Vector2I( 3, 2 ), 5 );
+		Assert.Equal( new Vector2( 2f / 3, 0.5f ), box.min );
+		Assert.Equal( new Vector2( 1f, 1f ), box.max );
 	}
 }

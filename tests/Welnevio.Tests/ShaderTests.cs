@@ -70,4 +70,22 @@ public class ShaderTests
 		Assert.Equal( "float c = max( pMask0, pMask1 ) * _m2_",
 			SpatialMaskFormulaTypeUtility.GetCombiningCode( SpatialMaskFormulaType.Custom, "max( _m0_, _m1_ ) * _m2_", "c", "p", 2 ) );
 	}
+	[Fact]
+	public void PointsMoveThroughTheSpacesBetweenOneStepAtATime()
+	{
+		Assert.Equal( "worldToLocal( viewToWorld( VERTEX, INV_VIEW_MATRIX ), MODEL_MATRIX )",
+			ShaderTransformSpaceUtility.FromPoint( ShaderTransformSpace.View, ShaderTransformSpace.Object, "VERTEX" ) );
+		Assert.Equal( "VERTEX", ShaderTransformSpaceUtility.FromPoint( ShaderTransformSpace.View, ShaderTransformSpace.View, "VERTEX" ) );
+	}
+
+	[Fact]
+	public void CombinedVariantsAppendCodeAndKeepTheOtherListWhenOneIsMissing()
+	{
+		var a = ShaderGenerationModule.ToVariants( "a" );
+		var b = ShaderGenerationModule.ToVariants( "b" );
+
+		Assert.Same( b, ShaderVariant.CombineVariants( null, b ) );
+		Assert.Same( a, ShaderVariant.CombineVariants( a, new List<ShaderVariant>() ) );
+		Assert.Equal( "ab", Text( Assert.Single( ShaderVariant.CombineVariants( a, b ) ).shaderCode ) );
+	}
 }

@@ -169,9 +169,3 @@ HairSurface hairSurface( vec2 uv, vec4 vertexColor )
 
   return s;
 }
-
-void hairAnisotropy( vec2 uv, out vec2 flow, out float ratio )
-{
-  flow = texture( flowMap, uv ).rg * 2.0 - 1.0;
-  ratio = anisotropy_ratio;
-}
