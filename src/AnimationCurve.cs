@@ -55,7 +55,7 @@ public partial class AnimationCurve:Resource
 		return Mathf.Max( 0, duration + randomization.X );
 	}
 
-	public float GetRandomizedDelay( Vector3 randomization )
+	float GetRandomizedDelay( Vector3 randomization )
 	{
 		return Mathf.Max( 0, delay + randomization.Z );
 	}
@@ -77,15 +77,21 @@ public partial class AnimationCurve:Resource
 		var start = GetRandomizedDelay( randomization );
 		var length = GetRandomizedDuration( randomization );
 
-		var phase = length <= 0 ? ( time >= start ? 1 : 0 ) : Mathf.Clamp( ( time - start ) / length, 0, 1 );
+		var phase = length <= 0 ? ( time >= start ? 1 : 0 ) : ( time - start ) / length;
+
+		return Sample( phase, randomization.X, randomization.Y, randomization.Z );
+	}
+
+	/// <summary>
+	/// The value at a phase of the run from the delay (0) to the end (1), for callers that drive the
+	/// curve over a span of their own. rx and rz (duration, delay) only stretch the run in time.
+	/// </summary>
+	public float Sample( float phase, float rx, float ry, float rz )
+	{
+		phase = Mathf.Clamp( phase, 0, 1 );
 
 		var value = curve == null ? phase : curve.Sample( Mathf.Lerp( curve.MinDomain, curve.MaxDomain, phase ) );
 
-		return value * ( scaleY + randomization.Y );
-	}
-
-	public float Sample( float time, float rx, float ry, float rz )
-	{
-		return Sample( time, new Vector3( rx, ry, rz ) );
+		return value * ( scaleY + ry );
 	}
 }

@@ -31,11 +31,14 @@ public partial class BakerCamera:Node3D
 	}
 
 	/// <summary>
-	/// targetSize is the diameter of the target's bounding sphere; near and far enclose it.
+	/// Views whose settings have no FOV/distance use the baker's. Near and far enclose the target.
 	/// </summary>
-	public void UpdateCamera( float targetSize )
+	public void UpdateCamera( MultiBaker baker )
 	{
-		var fovDistance = viewSettings.fovDistance.ComputeFOVDistance( targetSize );
+		var targetSize = baker.targetSize;
+		var fovDistance = viewSettings.fovDistance == null ?
+						  new Vector2( baker.GetCameraFOV(), baker.GetCameraDistance() ) :
+						  viewSettings.fovDistance.ComputeFOVDistance( targetSize );
 		var fov = fovDistance.X;
 		var distance = fovDistance.Y;
 		var rotation = viewSettings.bakingRotation;

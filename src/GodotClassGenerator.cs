@@ -8,7 +8,6 @@ namespace Welnevio
 
   [Tool]
   [GlobalClass]
-  [ScriptPath("res://addons/welnevio_action_library/Runtime/Godot/Generated/GodotClassGenerator.cs")]
   public partial class GodotClassGenerator:Node
   {
     [Export(PropertyHint.None)]

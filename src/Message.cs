@@ -4,5 +4,10 @@ namespace Welnevio
   {
     public MessageType type;
     public string content;
+
+    public override string ToString()
+    {
+      return content;
+    }
   }
 }

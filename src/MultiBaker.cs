@@ -128,7 +128,7 @@ public partial class MultiBaker:Node3D
 
 		CreateBakerCameras( bakeMode.GetNumViews() );
 		bakeMode.CreateBakers();
-		bakerCameras.ForEach( b => b.UpdateCamera( targetSize ) );
+		bakerCameras.ForEach( b => b.UpdateCamera( this ) );
 
 		X_textureMerger.sourceMode = TextureMerger.SourceMode.MultiBaker;
 		X_textureMerger.layoutMode = TextureMerger.LayoutMode.Grid;

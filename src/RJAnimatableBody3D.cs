@@ -2,7 +2,6 @@ namespace Welnevio;
 
 [Godot.ToolAttribute]
 [Godot.GlobalClassAttribute]
-[Godot.ScriptPathAttribute("res://addons/welnevio_action_library/Runtime/Godot/Generated/Classes/RJAnimatableBody3D.cs")]
 public partial class RJAnimatableBody3D : Godot.AnimatableBody3D
 {
 /// <summary>

@@ -3,7 +3,6 @@ using System;
 namespace Welnevio{
 	[Tool]
 	[GlobalClass]
-	[ScriptPath("res://addons/welnevio_action_library/Runtime/Godot/Generated/Classes/RJCharacterBody3D.cs")]
 	public partial class RJCharacterBody3D:CharacterBody3D{
 		[Export]
 		public Action OnInputEvent;

@@ -85,13 +85,15 @@ namespace Welnevio
 		}
 
 		/// <summary>
-		/// The point at startAngle + angle (radians) on an axis-aligned ellipse with the radii,
-		/// relative to its center.
+		/// The point at angle (radians) on the ellipse with the radii, its x-axis rotated by xAngle
+		/// degrees, relative to its center.
 		/// </summary>
-		public static Vector2 GetPointOnCenterArc( Vector2 radii, float startAngle, float angle )
+		public static Vector2 GetPointOnCenterArc( Vector2 radii, float xAngle, float angle )
 		{
-			var a = startAngle + angle;
-			return new Vector2( radii.X * Mathf.Cos( a ), radii.Y * Mathf.Sin( a ) );
+			var phi = Mathf.DegToRad( xAngle );
+			var x = radii.X * Mathf.Cos( angle );
+			var y = radii.Y * Mathf.Sin( angle );
+			return new Vector2( Mathf.Cos( phi ) * x - Mathf.Sin( phi ) * y, Mathf.Sin( phi ) * x + Mathf.Cos( phi ) * y );
 		}
 	}
 }

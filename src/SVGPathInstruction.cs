@@ -71,7 +71,7 @@ namespace Welnevio
 				for( var i = 1; i < segments - 1; i ++ )
 				{   
 					var endAngle = endParameters.Y * ( i / ( segments - 1 ) );
-					var point = SVGArc.GetPointOnCenterArc( radii, endParameters.X, endAngle ) + center;
+					var point = SVGArc.GetPointOnCenterArc( radii, angle, endParameters.X + endAngle ) + center;
 
 					pathPoints.Add( point );
 				}

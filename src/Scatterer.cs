@@ -188,7 +188,7 @@ namespace Welnevio
 		MassRenderer CreateMassRenderer( List<ScatterPoint> group )
 		{
 			var first = group[ 0 ];
-			var sceneNode = first.scene.Instantiate<Node3D>();
+			var sceneNode = first.scene.Instantiate();
 			var meshInstance = sceneNode as MeshInstance3D ?? Nodes.GetAnyChild<MeshInstance3D>( sceneNode );
 			var mesh = meshInstance?.Mesh;
 			var materialOverride = meshInstance?.MaterialOverride;

@@ -6,7 +6,6 @@ namespace Welnevio;
 [Tool]
 [GlobalClass]
 [Icon( "res://addons/welnevio_action_library/Icons/SetNodeState.svg")]
-[ ScriptPath( "res://addons/welnevio_action_library/Runtime/Actions/Node/SetNodeState.cs")]
 public partial class SetNodeState : Action
 {
 	[Export] public Node[] enable = new Node[0];

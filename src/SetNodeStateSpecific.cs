@@ -5,7 +5,6 @@ namespace Welnevio;
 [Tool]
 [GlobalClass]
 [Icon( "res://addons/welnevio_action_library/Icons/SetNodeState.svg")]
-[ ScriptPath( "res://addons/welnevio_action_library/Runtime/Actions/Node/SetNodeStateSpecific.cs")]
 public partial class SetNodeStateSpecific:Action
 {
 	[Export] public Node target;

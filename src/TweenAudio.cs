@@ -9,7 +9,6 @@ namespace Welnevio;
 [Tool]
 [GlobalClass]
 [Icon( "res://addons/welnevio_action_library/Icons/Tween.svg")]
-[ ScriptPath( "res://addons/welnevio_action_library/Runtime/Actions/Node3D/TweenAudio.cs")]
 public partial class TweenAudio:SequenceAction,Animator
 {
 	[Export] public AudioStreamPlayer3D target;

@@ -360,8 +360,8 @@ public class CoreMathTests
 		Near( 0, center.Y );
 		Near( MathF.PI, Math.Abs( angles.Y ) );
 
-		var start = SVGArc.GetPointOnCenterArc( radii, angles.X, 0 ) + center;
-		var end = SVGArc.GetPointOnCenterArc( radii, angles.X, angles.Y ) + center;
+		var start = SVGArc.GetPointOnCenterArc( radii, 0, angles.X ) + center;
+		var end = SVGArc.GetPointOnCenterArc( radii, 0, angles.X + angles.Y ) + center;
 		Assert.True( start.DistanceTo( Vector2.Zero ) < 0.0001f );
 		Assert.True( end.DistanceTo( new Vector2( 2, 0 ) ) < 0.0001f );
 

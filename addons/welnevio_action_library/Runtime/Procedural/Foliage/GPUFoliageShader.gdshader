@@ -1,8 +1,8 @@
 // Places one foliage instance per particle on a width x height grid of cells around the camera.
 // Variance textures (sampled at the cell's world XZ) offset, rotate and scale each instance; the
-// height map and coverage/colour maps cover mapSize around mapCenter. Instances behind the camera
-// (relative to yaw) and where the coverage is low are switched off; where the occupancy noise is
-// low they are shrunk and sunk instead.
+// height map and coverage/colour maps cover mapSize around mapCenter. Instances
+// beyond the visibility range (hideMax) and where the coverage is low are switched off; towards
+// the end of the range and where the occupancy noise is low they are sunk (and shrunk) instead.
 shader_type particles;
 render_mode disable_velocity, disable_force;
 
@@ -46,7 +46,7 @@ group_uniforms Occupancy;
 uniform float occupancyAmount = 1.0;
 uniform float occupancyPower = 1.0;
 uniform float occupancyTreshold = 0.0;
-uniform float occupancyHideOffset = 1.0;
+uniform float occupancyHideOffset = 0.0;
 uniform float occupancyHideScale = 0.0;
 uniform sampler2D occupancyVariance : hint_default_white, filter_linear, repeat_enable;
 uniform vec2 occupancyUvScale = vec2( 0.01 );
@@ -55,7 +55,7 @@ uniform vec2 occupancyUvOffset = vec2( 0.0 );
 group_uniforms Discard;
 uniform float hideStart = 0.5;
 uniform float hideMax = 1.0;
-uniform float hideOffset = 10.0;
+uniform float hideOffset = 0.0;
 uniform float discardTreshold = 0.5;
 uniform float discardOffset = 0.0;
 uniform sampler2D coverageMap : hint_default_white, filter_linear, repeat_disable;
@@ -101,7 +101,8 @@ void process()
   position.y += mix( minHeight, maxHeight, sampleAt( heightMap, mapUV ).r ) + heightOffset;
 
   vec3 rotationNoise = sampleAt( rotationVariance, position.xz * rotationUvScale + rotationUvOffset ).rgb;
-  mat3 rotation = foliageEulerDegrees( mix( minRotation, maxRotation, rotationNoise ) );
+  // Turned by the camera's yaw, so without rotation variance the instances face the camera.
+  mat3 rotation = foliageEulerDegrees( mix( minRotation, maxRotation, rotationNoise ) + vec3( 0.0, degrees( yaw ), 0.0 ) );
 
   vec2 scaleUV = position.xz * scaleUvScale + scaleUvOffset;
   vec3 scaleNoise = sampleAt( scaleVariance, scaleUV ).rgb;
@@ -114,23 +115,18 @@ void process()
   if ( occupancy < occupancyTreshold )
   {
     scale *= occupancyHideScale;
-    position.y -= occupancyHideOffset;
+    position.y += occupancyHideOffset;
   }
 
-  // Behind the camera: 0 beside it, 1 straight behind. Nothing closer than hideOffset is hidden.
-  vec2 forward = vec2( -sin( yaw ), -cos( yaw ) );
-  vec2 toCell = position.xz - cameraPosition.xz;
-  float behind = length( toCell ) > 0.0001 ? -dot( normalize( toCell ), forward ) : 0.0;
-  float hidden = clamp( ( behind - hideStart ) / max( hideMax - hideStart, 0.0001 ), 0.0, 1.0 );
-
-  if ( length( toCell ) < hideOffset )
-  {
-    hidden = 0.0;
-  }
+  // Over the last stretch of the visibility range (hideStart to hideMax from the camera) instances
+  // sink by hideOffset; beyond it they are off.
+  float cameraDistance = length( position.xz - cameraPosition.xz );
+  float hidden = clamp( ( cameraDistance - hideStart ) / max( hideMax - hideStart, 0.0001 ), 0.0, 1.0 );
+  position.y += hideOffset * hidden;
 
   float coverage = sampleAt( coverageMap, mapUV ).r + discardOffset;
 
-  ACTIVE = hidden < 1.0 && coverage >= discardTreshold;
+  ACTIVE = cameraDistance <= hideMax && coverage >= discardTreshold;
 
   COLOR = sampleAt( colorMap, mapUV );
   TRANSFORM = mat4( vec4( rotation[ 0 ] * scale.x, 0.0 ), vec4( rotation[ 1 ] * scale.y, 0.0 ), vec4( rotation[ 2 ] * scale.z, 0.0 ), vec4( position, 1.0 ) );

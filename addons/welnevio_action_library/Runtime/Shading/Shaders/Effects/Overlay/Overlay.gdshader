@@ -1,6 +1,6 @@
 // Flat colour laid over the surface, with a pulsing opacity.
 shader_type spatial;
-render_mode unshaded, cull_back, depth_draw_never, depth_test_disabled, blend_mix, shadows_disabled;
+render_mode unshaded, cull_back, depth_draw_never, blend_mix, shadows_disabled;
 
 uniform vec4 albedo : source_color = vec4( 1.0 );
 uniform float opacityModulationStrength : hint_range( 0.0, 1.0 ) = 0.0;
