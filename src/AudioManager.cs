@@ -14,12 +14,7 @@ public partial class AudioManager:Node
   [Export]
   public AudioManagerData data = new AudioManagerData();
 
-  Dictionary<AudioFlag, double> _lastPlayed = new Dictionary<AudioFlag, double>();
-
-  static double Now()
-  {
-    return Time.GetTicksMsec() / 1000.0;
-  }
+  Dictionary<AudioFlag, float> _lastPlayed = new Dictionary<AudioFlag, float>();
 
   /// <summary>
   /// True when the flag never played or its last play is at least duration seconds ago.
@@ -31,11 +26,11 @@ public partial class AudioManager:Node
       return true;
     }
 
-    return Now() - _lastPlayed[ flag ] >= duration;
+    return TimeLine.osTime - _lastPlayed[ flag ] >= duration;
   }
 
   public void RecordSoundPlaying( AudioFlag flag )
   {
-    _lastPlayed[ flag ] = Now();
+    _lastPlayed[ flag ] = TimeLine.osTime;
   }
 }

@@ -172,7 +172,7 @@ public class FoliageRenderLayer
   /// Absolute priorities stand alone; relative ones add their offset and order priorities the
   /// data's place in the renderer's foliage list to the renderer's priority offset.
   /// </summary>
-  public int GetRenderPriority()
+  int GetRenderPriority()
   {
     var offset = renderer.renderPriorityOffset;
     var priority = data.renderPriority;

@@ -11,7 +11,7 @@ namespace Welnevio;
 [GlobalClass]
 public partial class FrameSmoothing:Smoothing
 {
-	public const float ReferenceFrameRate = 60.0f;
+	const float ReferenceFrameRate = 60.0f;
 
 	/// <summary>
 	/// 0 follows at once; values toward 1 follow ever slower.

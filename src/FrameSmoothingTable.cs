@@ -9,7 +9,7 @@ namespace Welnevio;
 /// </summary>
 public static class FrameSmoothingTable
 {
-	public const int NumEntries = 100;
+	const int NumEntries = 100;
 
 	/// <summary>
 	/// Computes ComputeDuration() for smoothing 0, 0.01 … 0.99 and writes a JSON object with the
@@ -46,16 +46,7 @@ public static class FrameSmoothingTable
 		table[ "smoothing" ] = smoothingValues;
 		table[ "duration" ] = durations;
 
-		using var file = FileAccess.Open( path, FileAccess.ModeFlags.Write );
-
-		if ( file == null )
-		{
-			context.LogError( "Could not write the frame smoothing table:", path, FileAccess.GetOpenError() );
-			return;
-		}
-
-		file.StoreString( Godot.Json.Stringify( table, "\t" ) );
-
+		FilesSync.SaveUTF8( path, Godot.Json.Stringify( table, "\t" ) );
 		context.LogInfo( "Saved frame smoothing table:", path );
 	}
 }

@@ -21,9 +21,6 @@ public partial class Grabbable:Node3D, iEnablable
     /// </summary>
     [ Export ] public RigidBody3D rigidBody3D;
 
-    [ ExportGroup( "Read Only" ) ]
-    [ Export ] public Grabber grabber;
-
     Pointable _disabledPointable;
 
     public bool IsEnabled()
@@ -37,8 +34,6 @@ public partial class Grabbable:Node3D, iEnablable
     /// </summary>
     public void SetGrabber( Grabber grabber )
     {
-        this.grabber = grabber;
-
         if ( grabber != null && grabber.disablePointableDuringGrab )
         {
             var pointable = Nodes.Find<Pointable>( GetParent(), NodePathLocatorType.DirectChildren );

@@ -106,7 +106,7 @@ namespace Welnevio
     /// </summary>
     public static Quaternion GetDifference( this Quaternion a, Quaternion b )
     {
-      return Math3D.GetQuaternionDifference( a, b );
+      return a.Inverse() * b;
     }
 
     /// <summary>

@@ -41,7 +41,7 @@ namespace Welnevio
     /// <summary>
     /// The running scene tree: the one of the context when it is inside a tree, else the main loop.
     /// </summary>
-    public static SceneTree GetSceneTree( Node context = null )
+    static SceneTree GetSceneTree( Node context = null )
     {
       if ( context != null && GodotObject.IsInstanceValid( context ) && context.IsInsideTree() )
       {

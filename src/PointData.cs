@@ -34,7 +34,7 @@ namespace Welnevio
 		/// <summary>
 		/// The point's transform in the space it is given in (world or parent).
 		/// </summary>
-		public Transform3D transform
+		Transform3D transform
 		{
 			get
 			{

@@ -46,13 +46,10 @@ public class RDContext
 
 	public RenderingDevice renderingDevice => _renderingDevice;
 	public RDShader shader => _shader;
-	public RDPipeline pipeline => _pipeline;
 	public Vector2I internalSize => _internalSize;
-	public Vector3I computeGroups => _computeGroups;
 	public RenderSceneBuffersRD sceneBuffers => _sceneBuffers;
 	public RenderSceneDataRD sceneData => _sceneData;
 	public int view => _view;
-	public bool isLocal => _localDevice;
 
 	/// <summary>
 	/// A local device is a separate RenderingDevice that runs only when SubmitAndSync is called;

@@ -1,7 +1,3 @@
-using System.Collections.Generic;
-
-using Godot;
-
 namespace Welnevio;
 
 public class RDVertexFormat
@@ -12,10 +8,5 @@ public class RDVertexFormat
 	public RDVertexFormat( long id )
 	{
 		_id = id;
-	}
-
-	public static RDVertexFormat Create( RDContext context, List<RDVertexAttribute> attributes )
-	{
-		return new RDVertexFormat( context.renderingDevice.VertexFormatCreate( Lists.ToGodotArray( attributes ) ) );
 	}
 }

@@ -328,22 +328,7 @@ namespace Welnevio
     static string Quote( string value )
     {
       var sb = new StringBuilder();
-      sb.Append( '"' );
-
-      foreach ( var c in value )
-      {
-        switch ( c )
-        {
-          case '"': sb.Append( "\\\"" ); break;
-          case '\\': sb.Append( "\\\\" ); break;
-          case '\n': sb.Append( "\\n" ); break;
-          case '\r': sb.Append( "\\r" ); break;
-          case '\t': sb.Append( "\\t" ); break;
-          default: sb.Append( c ); break;
-        }
-      }
-
-      sb.Append( '"' );
+      JSONStringConverter.Write( sb, value );
       return sb.ToString();
     }
   }

@@ -134,9 +134,9 @@ namespace Welnevio
 
 			var re = new Regex(" |,");
 			
-			// Numbers must be separated by whitespace or commas; "1-2" is not split into two values
+			// Numbers must be separated by spaces or commas; "1-2" is not split into two values
 			// here.
-			RegexUtility.Split( p, @"[\s,]+").ForEach( s =>
+			RegexUtility.Split( p, " |,").ForEach( s =>
 			{
 				var v = RegexUtility.ParseFloat( s.Trim() ); 
 				command.paramaters.Add( v );

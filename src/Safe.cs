@@ -7,7 +7,7 @@ namespace Welnevio
 		/// <summary>
 		/// The most times While runs its action before it gives up.
 		/// </summary>
-		public const int maxIterations = 1000 * 1000;
+		const int maxIterations = 1000 * 1000;
 
 		/// <summary>
 		/// A while loop that stops after maxIterations runs, so a condition that never turns false

@@ -67,29 +67,6 @@ public partial class ScreenShake:Action
 		var effect = new CameraEffect();	
 		// Settings and its duration must be assigned. If either is null, this line throws.
 		effect.timeline = TimeLineManager.Ensure( settings.duration.timeLine );
-		// The screen shakes by turning the camera: shakeX degrees of yaw and shakeY degrees of
-		// pitch, with a random sign on every update, fading out over the duration.
-		effect.animations = new CameraEffectTargetAnimationCurve[]
-		{
-			CreateShakeCurve( CameraEffectTargetType.Rotation_Y, settings.shakeX ),
-			CreateShakeCurve( CameraEffectTargetType.Rotation_X, settings.shakeY )
-		};
 		slot.SetCameraEffect( effect );		
-	}
-
-	CameraEffectTargetAnimationCurve CreateShakeCurve( CameraEffectTargetType target, float amount )
-	{
-		var fadeOut = new Curve();
-		fadeOut.AddPoint( new Vector2( 0, 1 ) );
-		fadeOut.AddPoint( new Vector2( 1, 0 ) );
-
-		return new CameraEffectTargetAnimationCurve()
-		{
-			target = target,
-			duration = settings.duration.GetDurationInSeconds(),
-			curve = fadeOut,
-			scaleY = amount,
-			flipScaleYRandomly = true
-		};
 	}
 }

@@ -286,7 +286,7 @@ namespace Welnevio
             }
 
             // Uses the single SensorManager in the scene; when none is found every scene node is
-            // logged and nothing is registered.
+            // logged.
             SensorManager manager = Unique<SensorManager>.Get();
             
             if ( manager == null )
@@ -295,8 +295,6 @@ namespace Welnevio
                 (
                     n => Nodes.LogInfo( n )
                 );
-
-                return;
             }
 
             foreach ( Sensor s in sensors )

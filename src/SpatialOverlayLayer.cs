@@ -140,6 +140,11 @@ namespace Welnevio
 		    code.Add( currentLayerCode );
       }
 
+      if ( context.isIncludesPhase && IsColorBlendMode() )
+      {
+        code.AddRange( ShaderGenerationModule.IncludeColorsLibrary() );
+      }
+
       return code;
     }
   }

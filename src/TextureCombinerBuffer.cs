@@ -156,7 +156,7 @@ public class TextureCombinerBuffer
 		_pixels[ index ] = color;
 	}
 
-	public Color GetAt( int x, int y )
+	Color GetAt( int x, int y )
 	{
 		return _pixels[ y * _width + x ];
 	}

@@ -16,7 +16,7 @@ public partial class ThirdPersonCamera:VirtualCamera
 	/// <summary>
 	/// Degrees per second for an input value of 1 at a speed setting of 1.
 	/// </summary>
-	public const float TurnSpeed = 180.0f;
+	const float TurnSpeed = 180.0f;
 
 	[Export]
 	public Node3D target;

@@ -50,7 +50,7 @@ namespace Welnevio
 
 			// With a fixed height the leftover space is passed to VerticalPlacement, e.g. height
 			// 300 and content 200 give 100 to distribute.
-			if (!UINumber.IsNullOrNone(UIStyle.GetUINumberProperty(region, UIStyleNumberProperty.Height)))
+			if (!UINumber.IsNullOrNone(UIStyle.GetUINumberProperty(region, UIStyleNumberProperty.Height, "", region)))
 			{
 				height = UINumber.Compute(region, UIStyleNumberProperty.Height, 0);
 				extraVerticalSpace = height - layoutHeight;

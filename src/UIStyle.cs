@@ -1370,15 +1370,6 @@ public partial class UIStyle:
         return GetReferenceableNumberProperty( container, property, shaderPropertyName, source );
     }
 
-    /// <summary>
-    /// The lookup for a property that is not a shader property, with the container as its own
-    /// selector source.
-    /// </summary>
-    public static UINumber GetUINumberProperty( UIStylePropertyContainer container, UIStyleNumberProperty property )
-    {
-        return GetUINumberProperty( container, property, "", container );
-    }
-
     public static UIColor GetUIColorProperty( UIStylePropertyContainer container, UIStyleColorProperty property, string shaderPropertyName, UIStylePropertyContainer source )
     {
         // Colour counterpart of the list in GetTransition.

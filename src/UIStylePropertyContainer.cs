@@ -14,7 +14,6 @@ public interface UIStylePropertyContainer
     void SetUIStyleNumberProperty( UIStyleNumberProperty property, UINumber number );
 
     UIStyle GetUIStyleParent();
-    void SetUIStyleParent( UIStyle uiStyle );
 
     UIPosition GetUIPosition();
     UILineWrap GetUILineWrap();

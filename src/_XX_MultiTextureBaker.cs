@@ -10,7 +10,7 @@ namespace Welnevio;
 /// </summary>
 [Tool]
 [GlobalClass]
-public partial class _XX_MultiTextureBaker:Node
+public abstract partial class _XX_MultiTextureBaker:Node
 {
 	public MultiBaker multiBaker;
 
@@ -30,7 +30,7 @@ public partial class _XX_MultiTextureBaker:Node
 		}
 	}
 
-	protected virtual void _IntitializePasses(){}
+	protected abstract void _IntitializePasses();
 
 	public void _SetPasses( params _XX_BakingPass[] passes )
 	{

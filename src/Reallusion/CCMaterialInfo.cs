@@ -74,23 +74,11 @@ public class CCMaterialInfo: CCImportFileBase
 		if ( shaderType == CCMaterialType.CCShaderType.RLHair )
 		{
 			var front = new CCHairMaterial();
-			Assign( front.textureAlbedo, "Base Color" );
-			Assign( front.textureOpacity, "Opacity" );
-			Assign( front.textureRoughness, "Roughness" );
-			Assign( front.textureAmbientOcclusion, "AO" );
-			Assign( front.rootMap, customShader.GetHairRootMap() );
-			Assign( front.flowMap, customShader.GetHairFlowMap() );
-			Assign( front.idMap, customShader.GetHairIDMap() );
+			AssignHair( front.textureAlbedo, front.textureOpacity, front.textureRoughness, front.textureAmbientOcclusion, front.rootMap, front.flowMap, front.idMap );
 			front.RenderPriority = settings.materialRenderPriorityIndexFront;
 
 			var back = new CCHairAlphaBackMaterial();
-			Assign( back.textureAlbedo, "Base Color" );
-			Assign( back.textureOpacity, "Opacity" );
-			Assign( back.textureRoughness, "Roughness" );
-			Assign( back.textureAmbientOcclusion, "AO" );
-			Assign( back.rootMap, customShader.GetHairRootMap() );
-			Assign( back.flowMap, customShader.GetHairFlowMap() );
-			Assign( back.idMap, customShader.GetHairIDMap() );
+			AssignHair( back.textureAlbedo, back.textureOpacity, back.textureRoughness, back.textureAmbientOcclusion, back.rootMap, back.flowMap, back.idMap );
 			back.RenderPriority = settings.materialRenderPriorityIndexBack;
 
 			front.NextPass = back;
@@ -123,6 +111,26 @@ public class CCMaterialInfo: CCImportFileBase
 		Assign( pbr.textureEmission, "Glow" );
 
 		return pbr;
+	}
+
+	/// <summary>
+	/// The textures shared by the front and the back pass of hair.
+	/// </summary>
+	void AssignHair
+	(
+		CustomMaterialProperty<Texture2D> albedo, CustomMaterialProperty<Texture2D> opacity,
+		CustomMaterialProperty<Texture2D> roughness, CustomMaterialProperty<Texture2D> ambientOcclusion,
+		CustomMaterialProperty<Texture2D> rootMap, CustomMaterialProperty<Texture2D> flowMap,
+		CustomMaterialProperty<Texture2D> idMap
+	)
+	{
+		Assign( albedo, "Base Color" );
+		Assign( opacity, "Opacity" );
+		Assign( roughness, "Roughness" );
+		Assign( ambientOcclusion, "AO" );
+		Assign( rootMap, customShader.GetHairRootMap() );
+		Assign( flowMap, customShader.GetHairFlowMap() );
+		Assign( idMap, customShader.GetHairIDMap() );
 	}
 
 	void Assign( CustomMaterialProperty<Texture2D> property, string textureName )

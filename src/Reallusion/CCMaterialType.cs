@@ -15,9 +15,7 @@ public partial class CCMaterialType:Resource
 		Pbr,
 		RLHair,
 		RLHead,
-		RLSkin,
-		RLEye,
-		RLEyeOcclusion
+		RLSkin
 	}
 
 	[Export] public CCShaderType shaderType = CCShaderType.Pbr;

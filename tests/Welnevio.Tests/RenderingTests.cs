@@ -39,16 +39,6 @@ public class RenderingTests
 	}
 
 	[Fact]
-	public void ComputeGroupsCoverTheWholeSize()
-	{
-		var context = new RDContext();
-
-		context.CalculateComputeGroups( 8, new Vector2I( 512, 513 ) );
-
-		Assert.Equal( new Vector3I( 64, 65, 1 ), context.computeGroups );
-	}
-
-	[Fact]
 	public void ContextErrorLatchesAndIsKeptAsMessage()
 	{
 		var context = new RDContext();

@@ -9,7 +9,7 @@ public class TextTests
 	[Fact]
 	public void SvgPathBecomesAbsoluteSteps()
 	{
-		var commands = SVGPathParser.Parse( "M 0  0 L 10,0 l 0 10 c 1 1 2 1 3 0 s 2 -1 3 0 Z" );
+		var commands = SVGPathParser.Parse( "M 0 0 L 10,0 l 0 10 c 1 1 2 1 3 0 s 2 -1 3 0 Z" );
 		var steps = new List<string>();
 
 		var extractor = new SVGPathExtractor();

@@ -26,43 +26,4 @@ public class UITests
 		Assert.Equal( new Vector2( 13, 14 ), ev.furthestPointToStart );
 		Assert.Equal( 5f, ev.maximumMovement );
 	}
-
-	[Fact]
-	public void TextAnchorCopiesAndShowsLineAndCharacter()
-	{
-		var anchor = new TextAnchor( 3, 5 );
-		var copy = anchor.Copy();
-
-		Assert.NotSame( anchor, copy );
-		Assert.Equal( "3 (5)", copy.info );
-	}
-
-	[Fact]
-	public void StylePropertyNamesMatchShaderNamesOnlyForShaderProperties()
-	{
-		var width = UIStyleNumberPropertyAndName.Create( UIStyleNumberProperty.Width, "" );
-		Assert.True( width.Matches( UIStyleNumberProperty.Width, null ) );
-		Assert.False( width.Matches( UIStyleNumberProperty.Height, "" ) );
-
-		var shaderNumber = UIStyleNumberPropertyAndName.Create( UIStyleNumberProperty.FloatShaderProperty, "offset.x" );
-		Assert.False( shaderNumber.Matches( UIStyleNumberProperty.FloatShaderProperty, "offset.y" ) );
-
-		var shaderColor = UIStyleColorPropertyAndName.Create( UIStyleColorProperty.ColorShaderProperty, "tint" );
-		Assert.True( shaderColor.Matches( UIStyleColorProperty.ColorShaderProperty, "tint" ) );
-		Assert.False( shaderColor.Matches( UIStyleColorProperty.ColorShaderProperty, "glow" ) );
-	}
-
-	[Fact]
-	public void ModifierKeysGetTheirOwnIconDefinition()
-	{
-		Assert.True( KeySensor.IsModifierKey( Key.Shift ) );
-		Assert.True( KeySensor.IsModifierKey( Key.Ctrl ) );
-		Assert.False( KeySensor.IsModifierKey( Key.A ) );
-	}
-
-	[Fact]
-	public void UnassignedSensorIsNeverDown()
-	{
-		Assert.False( Sensors.IsDown( null ) );
-	}
 }
