@@ -22,7 +22,7 @@ public partial class BakingOutput:Resource
 		return type != BakingTargetType.Custom || bakingTarget.customType == customType;
 	}
 
-	public static BakingOutput Create( BakingTargetType type )
+	static BakingOutput Create( BakingTargetType type )
 	{
 		var output = new BakingOutput();
 		output.bakingTarget = new BakingTarget();

@@ -22,7 +22,7 @@ public class CEG_ImageProcessor:RGGraphProcessor
 		_shaderPath = shaderPath;
 	}
 
-	public override void Initialize()
+	public void Initialize()
 	{
 		_program = RDProgram.ComputeFromPath( context, _shaderPath );
 	}
@@ -42,7 +42,7 @@ public class CEG_ImageProcessor:RGGraphProcessor
 	/// The slot holding a node's texture: the texture of screen and buffer nodes, the output of
 	/// image processors.
 	/// </summary>
-	public static CEG_TextureSlot GetTextureSlot( RGGraphProcessor processor )
+	static CEG_TextureSlot GetTextureSlot( RGGraphProcessor processor )
 	{
 		if ( processor is CEG_ScreenColorTexure screenColor )
 		{

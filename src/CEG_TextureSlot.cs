@@ -11,8 +11,6 @@ public class CEG_TextureSlot
 	protected Rid _texture;
 	protected CEG_TextureSlot _source;
 
-	public CEG_TextureSlot source => _source;
-
 	public void Connect( CEG_TextureSlot source )
 	{
 		_source = source;

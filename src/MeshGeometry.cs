@@ -252,8 +252,9 @@ namespace Welnevio
 		}
 
 		/// <summary>
-		/// Like AddQuad, split into a grid at the given fractions: u from left to right, v from top
-		/// to bottom. Fractions outside 0..1 (exclusive) are ignored.
+		/// Like AddQuad, split into a grid at the given fractions of the quad's sides (as the
+		/// MeshAxisSubDividers give them): u from left to right, v from bottom to top. Fractions
+		/// outside 0..1 (exclusive) are ignored.
 		/// </summary>
 		public void AddQuadWithCustomDivisions( Quaternion rotation, float size, Vector2 uvMin, Vector2 uvMax, List<float> uDivisions, List<float> vDivisions )
 		{
@@ -267,29 +268,38 @@ namespace Welnevio
 
 			var start = vertices.Count;
 			var normal = rotation * Vector3.Back;
-			var columns = us.Count;
 
 			foreach ( var v in vs )
 			{
 				foreach ( var u in us )
 				{
-					var local = new Vector3( ( u - 0.5f ) * size, ( 0.5f - v ) * size, 0 );
+					var local = new Vector3( ( u - 0.5f ) * size, ( v - 0.5f ) * size, 0 );
+					var uv = new Vector2( u, 1 - v );
 					vertices.Add( rotation * local + offset );
 					normals?.Add( normal );
-					uvs?.Add( uvMin + ( uvMax - uvMin ) * new Vector2( u, v ) );
-					uv2s?.Add( new Vector2( u, v ) );
+					uvs?.Add( uvMin + ( uvMax - uvMin ) * uv );
+					uv2s?.Add( uv );
 					colors?.Add( Colors.White );
 				}
 			}
 
-			for ( int j = 0; j < vs.Count - 1; j++ )
+			AddGridQuads( start, us.Count, vs.Count );
+		}
+
+		/// <summary>
+		/// Quads over a grid of vertices stored row by row from start: every quad is AddQuad of two
+		/// neighbouring vertices of a row (a, b) and the two of the next row (c, d).
+		/// </summary>
+		internal void AddGridQuads( int start, int columns, int rows, bool inverted = false )
+		{
+			for ( int j = 0; j < rows - 1; j++ )
 			{
 				for ( int i = 0; i < columns - 1; i++ )
 				{
-					var topLeft = start + j * columns + i;
-					var bottomLeft = topLeft + columns;
+					var a = start + j * columns + i;
+					var c = a + columns;
 
-					AddQuad( bottomLeft, bottomLeft + 1, topLeft, topLeft + 1 );
+					AddQuad( a, a + 1, c, c + 1, inverted );
 				}
 			}
 		}
@@ -323,18 +333,7 @@ namespace Welnevio
 				}
 			}
 
-			var columns = u + 1;
-
-			for ( int j = 0; j < v; j++ )
-			{
-				for ( int i = 0; i < u; i++ )
-				{
-					var a = j * columns + i;
-					var c = a + columns;
-
-					mg.AddQuad( c, c + 1, a, a + 1 );
-				}
-			}
+			mg.AddGridQuads( 0, u + 1, v + 1, true );
 
 			return mg;
 		}
@@ -521,24 +520,9 @@ namespace Welnevio
 		/// </summary>
 		public void Turbulence( float amount, Vector3 noiseScale, Vector3 noiseOffset )
 		{
-			var noise = new FastNoiseLite();
-			noise.NoiseType = FastNoiseLite.NoiseTypeEnum.Perlin;
-			noise.Frequency = 1;
-
-			var offsetY = new Vector3( 31.7f, 17.3f, 11.1f );
-			var offsetZ = new Vector3( -23.9f, 41.3f, -7.7f );
-
 			for ( int i = 0; i < vertices.Count; i++ )
 			{
-				var p = vertices[ i ] * noiseScale + noiseOffset;
-
-				var displacement = new Vector3(
-					noise.GetNoise3Dv( p ),
-					noise.GetNoise3Dv( p + offsetY ),
-					noise.GetNoise3Dv( p + offsetZ )
-				);
-
-				vertices[ i ] += displacement * amount;
+				vertices[ i ] += Noise.PerlinPolar3( vertices[ i ] * noiseScale + noiseOffset ) * amount;
 			}
 		}
 
@@ -710,7 +694,8 @@ namespace Welnevio
 
 				t = t.Normalized();
 
-				var sign = n.Cross( t ).Dot( bitangents[ i ] ) < 0 ? -1 : 1;
+				// Godot's binormal, cross( normal, tangent ) * sign, points towards falling v.
+				var sign = n.Cross( t ).Dot( bitangents[ i ] ) < 0 ? 1 : -1;
 
 				result[ i * 4 ] = t.X;
 				result[ i * 4 + 1 ] = t.Y;

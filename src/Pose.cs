@@ -54,12 +54,14 @@ namespace Welnevio
 		}
 
 		/// <summary>
-		/// Turns position and rotation around the pivot by a rotation given in the pose's space.
+		/// Turns position and rotation around the pivot by a rotation about the pose's own axes, so
+		/// an X rotation tilts the forward axis towards the pose's up whatever its twist.
 		/// </summary>
 		public void RotateAround( Quaternion rotation, Vector3 pivot )
 		{
-			position = pivot + rotation * ( position - pivot );
-			this.rotation = ( rotation * this.rotation ).Normalized();
+			var turned = ( this.rotation * rotation ).Normalized();
+			position = pivot + turned * this.rotation.Inverse() * ( position - pivot );
+			this.rotation = turned;
 		}
 
 		/// <summary>

@@ -4,8 +4,8 @@ namespace Welnevio;
 
 /// <summary>
 /// The nodes of a compositor effect. Nodes add themselves when constructed; InitializeNodes loads
-/// their programs, and ProcessForView runs the nodes of the process order for the context's
-/// current view, stopping at the first error.
+/// the programs of the image processors, and ProcessForView runs the nodes of the process order
+/// for the context's current view, stopping at the first error.
 /// </summary>
 public class RDGraph
 {
@@ -27,7 +27,7 @@ public class RDGraph
 
 	public void InitializeNodes()
 	{
-		_nodes.ForEach( n => n.Initialize() );
+		_nodes.ForEach( n => ( n as CEG_ImageProcessor )?.Initialize() );
 	}
 
 	public void SetProcessOrder( List<RGGraphProcessor> processors )

@@ -21,14 +21,14 @@ namespace Welnevio
     [ExportToolButton( "Generate Shader" )]
     public Callable GenerateShaderButton => Callable.From( GenerateShader );
 
-    public void GenerateShader()
+    void GenerateShader()
     {
       var shader = ResourceLoader.Exists( shaderPath ) ? ResourceLoader.Load<Shader>( shaderPath ) : new Shader();
       shader.Code = GetShaderCode();
       ResourceSaver.Save( shader, shaderPath );
     }
 
-    public string GetShaderCode()
+    string GetShaderCode()
     {
       var code = "shader_type spatial;\n";
 

@@ -57,18 +57,7 @@ namespace Welnevio
 				}
 			}
 
-			var ring = radialSegments + 1;
-
-			for ( int i = 0; i < segments; i++ )
-			{
-				for ( int j = 0; j < radialSegments; j++ )
-				{
-					var a = i * ring + j;
-					var c = a + ring;
-
-					mg.AddQuad( a, a + 1, c, c + 1 );
-				}
-			}
+			mg.AddGridQuads( 0, radialSegments + 1, segments + 1 );
 
 			return mg;
 		}

@@ -16,7 +16,7 @@ namespace TriangleNet.Topology.DCEL
 		public Point generator;
 		public HalfEdge edge;
 
-		public Face( Point generator )
+		internal Face( Point generator )
 		{
 			this.generator = generator;
 		}

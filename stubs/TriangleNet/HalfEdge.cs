@@ -20,7 +20,7 @@ namespace TriangleNet.Topology.DCEL
 
 		public HalfEdge Twin => twin;
 
-		public HalfEdge( int id, Point origin )
+		internal HalfEdge( int id, Point origin )
 		{
 			this.id = id;
 			this.origin = origin;

@@ -13,7 +13,7 @@ namespace TriangleNet.Geometry
 		public double x;
 		public double y;
 
-		public Point( double x, double y )
+		internal Point( double x, double y )
 		{
 			this.x = x;
 			this.y = y;

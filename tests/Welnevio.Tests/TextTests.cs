@@ -47,6 +47,23 @@ public class TextTests
 	}
 
 	[Fact]
+	public void SvgArcFollowsRadiiAndRotation()
+	{
+		// Radii too small to span the end points grow to reach them: a half circle of radius 1.
+		SVGArc.EndpointToCenterArc( Vector2.Zero, new Vector2( 2, 0 ), new Vector2( 0.5f, 0.5f ), 0, false, true, out var center, out var radii, out var angles );
+		Assert.True( ( SVGArc.GetPointOnCenterArc( radii, 0, angles.X + angles.Y ) + center ).DistanceTo( new Vector2( 2, 0 ) ) < 0.0001f );
+		Assert.True( Mathf.Abs( Mathf.Abs( angles.Y ) - Mathf.Pi ) < 0.0001f );
+
+		// x-axis rotation 90: the 2 x 1 ellipse stands upright, so the half arc from (0, 0) to (0, 4) bulges by 1.
+		SVGArc.EndpointToCenterArc( Vector2.Zero, new Vector2( 0, 4 ), new Vector2( 2, 1 ), 90, false, true, out center, out radii, out angles );
+		Assert.True( ( SVGArc.GetPointOnCenterArc( radii, 90, angles.X + angles.Y / 2 ) + center ).DistanceTo( new Vector2( 1, 2 ) ) < 0.0001f );
+
+		// The large-arc flag takes the long way round.
+		SVGArc.EndpointToCenterArc( Vector2.Zero, new Vector2( 2, 0 ), new Vector2( 2, 2 ), 0, true, true, out _, out _, out angles );
+		Assert.True( angles.Y > Mathf.Pi );
+	}
+
+	[Fact]
 	public void RegexUtilityParsesNumbersColorsAndPaths()
 	{
 		Assert.Equal( -42, RegexUtility.ParseInt( "-42" ) );
