@@ -4,8 +4,9 @@ using System.Collections.Generic;
 namespace Welnevio
 {
 	/// <summary>
-	/// Gives the cut positions (fractions 0..1) along one axis of a quad. The quad is the unit
-	/// square in the XY plane centred on the origin, placed by quadTransform.
+	/// Gives the cut positions (fractions 0..1) along one axis of a quad: U from its left (-X), V
+	/// from its bottom (-Y). The quad is the unit square in the XY plane centred on the origin,
+	/// placed by quadTransform.
 	/// </summary>
 	[Tool, GlobalClass]
 	public abstract partial class MeshAxisSubDivider : Resource

@@ -806,9 +806,11 @@ namespace Welnevio
 
 		/// <summary>
 		/// Triangle LOD mesh like GenerateLODMesh. With lerping data, lerpSteps extra levels are put
-		/// between two neighbouring levels: at step fraction s they keep the share
-		/// lowerLevelWeights(s) of the finer level's triangles and higherLevelWeights(s) of the
-		/// coarser level's, spread evenly over each list, at an edge length lerped between both.
+		/// between two neighbouring levels: at step fraction s (0 at the finer level, 1 at the
+		/// coarser one) they keep the share lowerLevelWeights(1 - s) of the finer level's triangles
+		/// and higherLevelWeights(s) of the coarser level's, spread evenly over each list, at an
+		/// edge length lerped between both. Each curve thus maps the nearness to its level to the
+		/// share kept, and two rising curves cross-fade the levels.
 		/// </summary>
 		public static Mesh GenerateTrianglesLODMesh( List<MeshGeometry> lods, LODLerpingData lerpingData )
 		{
@@ -836,7 +838,7 @@ namespace Welnevio
 						var s = step / ( lerpingData.lerpSteps + 1f );
 						var stepIndices = new List<int>();
 
-						SelectTriangles( lower.indices, lerpingData.lowerLevelWeights.Sample( s ), stepIndices );
+						SelectTriangles( lower.indices, lerpingData.lowerLevelWeights.Sample( 1 - s ), stepIndices );
 						SelectTriangles( higher.indices, lerpingData.higherLevelWeights.Sample( s ), stepIndices );
 
 						lerped.Add( ( Mathf.Lerp( lower.edgeLength, higher.edgeLength, s ), stepIndices ) );

@@ -87,7 +87,7 @@ namespace Welnevio
 		/// <summary>
 		/// Clockwise as Godot's Geometry2D counts it (screen coordinates, y down).
 		/// </summary>
-		public bool IsClockwise()
+		bool IsClockwise()
 		{
 			float sum = 0;
 

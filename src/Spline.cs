@@ -88,12 +88,7 @@ namespace Welnevio
 			var curve = new SplineCurve();
 
 			GetCurve().points.ForEach(
-				p =>
-				{
-					var flat = p.Clone();
-					flat.position.Y = 0;
-					curve.points.Add( flat );
-				}
+				p => curve.points.Add( new SplineCurvePoint(){ position = new Vector3( p.position.X, 0, p.position.Z ), rotation = p.rotation, twist = p.twist } )
 			);
 
 			return curve;

@@ -12,11 +12,6 @@ namespace Welnevio
 		public Quaternion rotation = Quaternion.Identity;
 		public float twist = 0;
 
-		public SplineCurvePoint Clone()
-		{
-			return new SplineCurvePoint(){ position = position, rotation = rotation, twist = twist };
-		}
-
 		/// <summary>
 		/// Turns position and rotation around the pivot by the rotation.
 		/// </summary>
