@@ -26,4 +26,12 @@ public class UITests
 		Assert.Equal( new Vector2( 13, 14 ), ev.furthestPointToStart );
 		Assert.Equal( 5f, ev.maximumMovement );
 	}
+
+	[Fact]
+	public void TextAnchorCopiesItsPositionAndDescribesIt()
+	{
+		var copy = new TextAnchor( 3, 5 ).Copy();
+		Assert.Equal( ( 3, 5 ), ( copy.lineIndex, copy.characterIndex ) );
+		Assert.Equal( "3 (5)", copy.info );
+	}
 }
