@@ -50,7 +50,7 @@ public partial class AnimateTransform:SequenceAction, Animator
 			_randomizations.Add( curve.Randomize() );
 		}
 
-		var timeline = animations!.timeline;
+		var timeline = TimeLineManager.Ensure( animations!.timeline );
 		var duration = animations!.GetMaxDuration( _randomizations );
 		var start = timeline.position;
 

@@ -80,7 +80,7 @@ public partial class Cylinder_Baker:_XX_MultiBakeModeBillboardBase
 			bakers[ n ].viewSettings.yaw = 0;
 			bakers[ n ].viewSettings.pitch = 90;
 
-			var uv = TextureMerger.GetUVRectangle( uva, n );
+			var uv = TextureMerger.GetUVRectangle( uva, n, true );
 
 			var quadGeometry = new MeshGeometry( true, true, false, false );
 
@@ -113,7 +113,7 @@ public partial class Cylinder_Baker:_XX_MultiBakeModeBillboardBase
 			bakers[ n ].viewSettings.yaw = 0;
 			bakers[ n ].viewSettings.pitch = -90;
 
-			var uv = TextureMerger.GetUVRectangle( uva, n );
+			var uv = TextureMerger.GetUVRectangle( uva, n, true );
 			var quadGeometry = new MeshGeometry( true, true, false, false );
 
 			quadGeometry.AddQuad( bakers[ n ].viewSettings.bakingRotation, outputSize, uv.min, uv.max );
@@ -145,7 +145,7 @@ public partial class Cylinder_Baker:_XX_MultiBakeModeBillboardBase
 			bakers[ n ].viewSettings.yaw = yaw;
 			bakers[ n ].viewSettings.pitch = 0;
 
-			var uv = TextureMerger.GetUVRectangle( uva, n );
+			var uv = TextureMerger.GetUVRectangle( uva, n, true );
 			var quadGeometry = new MeshGeometry( true, true, false, false );
 
 

@@ -61,7 +61,7 @@ public partial class Flat_Baker:_XX_MultiBakeModeBillboardBase
 			bakers[ index ].viewSettings.yaw = yawOffset + i * 180;
 			bakers[ index ].viewSettings.pitch = 0;
 
-			var uv = TextureMerger.GetUVRectangle( uva, index );
+			var uv = TextureMerger.GetUVRectangle( uva, index, true );
 			var quadGeometry = new MeshGeometry( true, true, false, false );
 
 			// The subdividers receive the quad's rotation and its scale by output size.

@@ -345,6 +345,10 @@ namespace Welnevio
                 oMaterial.albedo.Set( tweenColor.Fade( overlayOpacity ) );
                 oMaterial.opacityModulationStrength.Set( transitionModulationStrength );
               }
+              else if( OverlayMaterialMode.Custom_Material == overlayMaterialMode && overlayCustomMaterial != null )
+              {
+                overlayCustomColorProperty.Set( m.NextPass ?? m, tweenColor );
+              }
             }
           );
         }
@@ -434,9 +438,9 @@ namespace Welnevio
                 oMaterial.albedo.Set( tweenColor.Fade( overlayOpacity ) );
                 oMaterial.opacityModulationStrength.Set( transitionModulationStrength );
               }
-              else if( OutlineMaterialMode.Custom_Material == outlineMaterialMode && overlayCustomMaterial != null )
+              else if( OverlayMaterialMode.Custom_Material == overlayMaterialMode && overlayCustomMaterial != null )
               {
-                outlineCustomColorProperty.Set( m, tweenColor );
+                overlayCustomColorProperty.Set( m.NextPass ?? m, tweenColor );
               }          
             }
           );

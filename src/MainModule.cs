@@ -54,6 +54,9 @@ public partial class MainModule:PresetModule
         if ( timeLineManager )
         {
             var tlm = Nodes.CreateChild< TimeLineManager >( root, "Timeline Manager" );
+            // Keeps processing while the tree is paused, so timelines that execute in pause (real
+            // time) go on running.
+            tlm.ProcessMode = Node.ProcessModeEnum.Always;
             var path = "res://addons/welnevio_action_library/Runtime/Time/TimeLines/";
 
             var gameTimeTimeline = ResourceLoader.Load< TimeLine >( path + "GameTime.tres" );

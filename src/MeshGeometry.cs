@@ -220,17 +220,20 @@ namespace Welnevio
 		}
 
 		/// <summary>
-		/// Square of the given edge length in the XY plane facing +Z, centred on center, UV 0..1.
+		/// Square of the given edge length in the XY plane facing +Z, centred on center, showing
+		/// the whole texture upright (texture UV 0,0 is its top left).
 		/// </summary>
 		public void AddQuad( Vector3 center, float size )
 		{
-			AddQuad( Quaternion.Identity, size, Vector2.Zero, Vector2.One, center );
+			AddQuad( Quaternion.Identity, size, new Vector2( 0, 1 ), new Vector2( 1, 0 ), center );
 		}
 
 		/// <summary>
 		/// Square of the given edge length, built in the XY plane facing +Z and turned by rotation
-		/// (so it faces a camera with that rotation), then moved by offset. The top left corner gets
-		/// uvMin, the bottom right uvMax.
+		/// (so it faces a camera with that rotation), then moved by offset. The bottom left corner
+		/// gets uvMin, the top right uvMax, in texture UV (0,0 at the texture's top left): a cell of
+		/// the TextureMerger atlas, which puts cell 0 at the bottom, comes upright from
+		/// TextureMerger.GetUVRectangle( alignment, index, true ).
 		/// </summary>
 		public void AddQuad( Quaternion rotation, float size, Vector2 uvMin, Vector2 uvMax, Vector3 offset = default( Vector3 ) )
 		{
@@ -274,11 +277,10 @@ namespace Welnevio
 				foreach ( var u in us )
 				{
 					var local = new Vector3( ( u - 0.5f ) * size, ( v - 0.5f ) * size, 0 );
-					var uv = new Vector2( u, 1 - v );
 					vertices.Add( rotation * local + offset );
 					normals?.Add( normal );
-					uvs?.Add( uvMin + ( uvMax - uvMin ) * uv );
-					uv2s?.Add( uv );
+					uvs?.Add( uvMin + ( uvMax - uvMin ) * new Vector2( u, v ) );
+					uv2s?.Add( new Vector2( u, 1 - v ) );
 					colors?.Add( Colors.White );
 				}
 			}

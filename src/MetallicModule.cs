@@ -14,6 +14,7 @@ public partial class MetallicModule:TextureModule
       _domainName = "metallic";
       _domainScaleName = "metallic";
       _domainOffsetName = "metallicOffset";
+      _domainIntensityName = "metallicIntensity";
       _domainValueName = "metallic";
       
       _target = "METALLIC";

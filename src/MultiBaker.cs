@@ -221,8 +221,11 @@ public partial class MultiBaker:Node3D
 		Nodes.RemoveAndDeleteChildren( X_bakerCamerasContainer );
 		bakerCameras = new List<BakerCamera>();
 
+		// Every view shows a square of the target for a square quad, so its viewport is square
+		// (the larger side of an atlas cell) and the merger stretches it into its cell.
 		var alignment = TextureMerger.ComputeTextureAlignment( numViews );
-		var viewSize = new Vector2I( outputTextureSize.X / alignment.X, outputTextureSize.Y / alignment.Y );
+		var viewSide = Mathf.Max( outputTextureSize.X / alignment.X, outputTextureSize.Y / alignment.Y );
+		var viewSize = new Vector2I( viewSide, viewSide );
 
 		for ( int i = 0; i < numViews; i++ )
 		{

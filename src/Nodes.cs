@@ -371,9 +371,9 @@ namespace Welnevio
     /// Adds a node to the parent and gives it the parent's owner (or the parent when it has none),
     /// so nodes created by editor tools show up in the scene and are saved with it.
     /// </summary>
-    static void AddAndOwn( Node parent, Node child )
+    static void AddAndOwn( Node parent, Node child, bool readableName = false )
     {
-      parent.AddChild( child );
+      parent.AddChild( child, readableName );
       child.Owner = parent.Owner ?? parent;
     }
 
@@ -386,7 +386,8 @@ namespace Welnevio
         child.Name = name;
       }
 
-      AddAndOwn( parent, child );
+      // Without a name the node is called after its type ("WorldEnvironment"), not "@WorldEnvironment@2".
+      AddAndOwn( parent, child, name == null );
 
       return child;
     }

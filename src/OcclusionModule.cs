@@ -33,6 +33,7 @@ namespace Welnevio
       _domainName            = "occlusion";
       _domainScaleName       = "occlusion";
       _domainOffsetName      = "occlusionOffset";
+      _domainIntensityName   = "occlusionIntensity";
       _domainValueName       = "occlusion";
 
       _target                = "AO";

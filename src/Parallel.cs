@@ -103,5 +103,11 @@ public partial class Parallel:SequenceAction
         // Triggered only after every listener is attached, so a child finishing during its own
         // trigger is still counted.
         actions.ForEach( a => Action.Trigger( a ) );
+
+        // Without sequence actions no finish event will come, so the run ends once all are triggered.
+        if( sequenceActions.Count == 0 )
+        {
+            DispatchEnd( sequenceID );
+        }
     }
 }

@@ -35,6 +35,7 @@ namespace Welnevio
       _domainName            = "roughness";
       _domainScaleName       = "roughness";
       _domainOffsetName      = "roughnessOffset";
+      _domainIntensityName   = "roughnessIntensity";
       _domainValueName       = "roughness";
 
       _target                = "ROUGHNESS";

@@ -31,7 +31,9 @@ public partial class SequenceActionReference:SequenceAction
 
         int ownID = DispatchStart();
 
-        int referenceID = -1;
+        // The id the target's run will get, known before the trigger, so a run that finishes
+        // during its own trigger is forwarded too.
+        int referenceID = referencedSequenceAction.GetLastSequenceActionID() + 1;
 
         Action<SequenceActionFinishedEvent> entry = se =>
         {

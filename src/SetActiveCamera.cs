@@ -48,8 +48,8 @@ public partial class SetActiveCamera:CameraSlotSelector
 		{
 			cameraSlot = Nodes.CreateChild<CameraSlot>( manager, null );
 			cameraSlot.camera = virtualCamera;
-			// The new slot keeps the same array reference as slotFlags, which may be null.
-			cameraSlot.flags = slotFlags;
+			// Without slotFlags the new slot keeps its own empty flags, so flag lookups can read it.
+			cameraSlot.flags = slotFlags ?? cameraSlot.flags;
 
 			manager.RefreshSlots( true );
 		}

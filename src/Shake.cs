@@ -76,11 +76,11 @@ public partial class Shake:SequenceAction, Animator
     // so amount and length stay consistent.
     var curveMod = shakeEffect.shakeAmountCurve.Randomize(random);
 
-    var timeline = shakeEffect.timeline;
+    var timeline = TimeLineManager.Ensure( shakeEffect.timeline );
 
     var duration = shakeEffect.shakeAmountCurve.GetRandomizedEndTime(curveMod);
 
-    var start = shakeEffect.timeline.position;
+    var start = timeline.position;
 
     var keyFrames = new List<KeyFrame<TransformData>>();
 
@@ -152,7 +152,7 @@ public partial class Shake:SequenceAction, Animator
         return;
       }
       
-      var timeSinceStart = shakeEffect.timeline.position - start;
+      var timeSinceStart = timeline.position - start;
 
       var keyFrame = kfAnimation.GetKeyFrameAt(timeSinceStart);
 
@@ -164,7 +164,7 @@ public partial class Shake:SequenceAction, Animator
 
       var data = keyFrame.data;
 
-      var delta = shakeEffect.timeline.delta;
+      var delta = timeline.delta;
 
       for (int i=0; i<targets.Length;i++)
       {

@@ -24,7 +24,7 @@ namespace Welnevio
     public ChannelType channelType = ChannelType.RGB;
 
     [Export]
-    public SpatialMask[] masks;
+    public SpatialMask[] masks = new SpatialMask[ 0 ];
     [Export]
     public SpatialMaskFormulaType maskFormulaType;
     [Export]

@@ -17,7 +17,15 @@ namespace Welnevio
 
       if ( shaderMaterial != null )
       {
-        return shaderMaterial.GetShaderParameter( name ).As<T>();
+        var value = shaderMaterial.GetShaderParameter( name );
+
+        // A uniform the material never set holds the shader's default value.
+        if ( value.VariantType == Variant.Type.Nil && shaderMaterial.Shader != null )
+        {
+          value = RenderingServer.ShaderGetParameterDefault( shaderMaterial.Shader.GetRid(), name );
+        }
+
+        return value.As<T>();
       }
 
       return material.Get( name ).As<T>();

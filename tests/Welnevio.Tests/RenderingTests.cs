@@ -128,4 +128,19 @@ public class RenderingTests
 		Assert.Equal( new Vector2( 2f / 3, 0.5f ), box.min );
 		Assert.Equal( new Vector2( 1f, 1f ), box.max );
 	}
+
+	[Fact]
+	public void BillboardQuadShowsItsAtlasCellUpright()
+	{
+		// The merger renders cell 0 of a 2x2 atlas at the bottom left: texture UV x 0..0.5, y 0.5..1.
+		var uv = TextureMerger.GetUVRectangle( new Vector2I( 2, 2 ), 0, true );
+		var quad = new MeshGeometry( true, true, false, false );
+		quad.AddQuad( Quaternion.Identity, 2, uv.min, uv.max );
+
+		for ( int i = 0; i < quad.vertices.Count; i++ )
+		{
+			var corner = quad.vertices[ i ];
+			Assert.Equal( new Vector2( corner.X < 0 ? 0 : 0.5f, corner.Y < 0 ? 1 : 0.5f ), quad.uvs[ i ] );
+		}
+	}
 }
