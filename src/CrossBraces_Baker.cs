@@ -179,7 +179,7 @@ public partial class CrossBraces_Baker : _XX_MultiBakeModeBillboardBase
                 // and avoids dividing by zero.
                 if ( crossBraces > 1 )
                 {
-                    var b1 = Vector3.Forward * xCameraBaker.viewSettings.bakingRotation * crossSpreadDistance * 0.5f;
+                    var b1 = xCameraBaker.viewSettings.bakingRotation * Vector3.Forward * crossSpreadDistance * 0.5f;
                     var b2 = -b1;
 
                     for ( int braceIndex = 0 ; braceIndex < crossBraces; braceIndex ++ )

@@ -155,7 +155,7 @@ public partial class Cylinder_Baker:_XX_MultiBakeModeBillboardBase
 			{
 				// Moves the card along this view's own direction, scaled like the top and bottom
 				// offsets.
-				var moveVector = Vector3.Forward * bakers[ n ].viewSettings.bakingRotation  * cylinderSideOffset * outputSize * -0.5f;
+				var moveVector = bakers[ n ].viewSettings.bakingRotation * Vector3.Forward * cylinderSideOffset * outputSize * -0.5f;
 
 				quadGeometry.ApplyTranslation( moveVector );
 			}

@@ -248,6 +248,10 @@ public partial class MultiBaker:Node3D
 
 			var copy = target.Duplicate() as Node3D;
 			X_bakingTargetContainer.AddChild( copy );
+
+			// The passes swap surface materials, which may sit on the mesh resource the copy shares
+			// with the original: each copy gets meshes of its own.
+			Nodes.ForEach<MeshInstance3D>( copy, m => MaterialSurfaceContainer.From( m, -1 ).MakeUnique( false ) );
 			copy.Transform = new Transform3D( target.GlobalBasis, Vector3.Zero );
 			X_bakingTargetContainer.Position = Vector3.Zero;
 

@@ -57,6 +57,7 @@ namespace Welnevio
 					}
 
 					p.position = cull.position;
+					p.useGlobalPosition = true;
 
 					var alignedRotation = Math3D.AlignUp( p.rotation, cull.normal );
 					// With rotationAlignment 0 the rotation is kept; with 1 it is fully aligned to
