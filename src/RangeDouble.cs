@@ -1,7 +1,7 @@
 namespace Welnevio
 {
 	/// <summary>
-	/// A closed range from min to max.
+	/// A range from min to max.
 	/// </summary>
 	public struct RangeDouble
 	{
@@ -15,19 +15,21 @@ namespace Welnevio
 		}
 
 		/// <summary>
-		/// True when the ranges share at least one value; touching ends count.
+		/// True when other, min and max included, shares a value with this range, min included and
+		/// max excluded: a playhead range that ends on a span edge leaves that edge to the next frame,
+		/// as events do, so no edge is met twice.
 		/// </summary>
 		public bool Overlaps( RangeDouble other )
 		{
-			return other.max >= min && other.min <= max;
+			return other.max >= min && other.min < max;
 		}
 
 		/// <summary>
-		/// min and max included.
+		/// min included, max excluded.
 		/// </summary>
 		public bool Contains( double value )
 		{
-			return min <= value && value <= max;
+			return ContainsExclusiveMax( min, max, value );
 		}
 
 		/// <summary>
