@@ -47,6 +47,7 @@ namespace Welnevio
       {
         // Outside the fragment phase, maskName is passed as both context name and temporary, so
         // uniform names derive from it.
+        m.uniformGroup = uniformGroup;
         var maskCode = m.GetMaskCode( context, maskName, maskName );
 
         if ( maskCode == null )

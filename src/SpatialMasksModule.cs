@@ -32,6 +32,8 @@ namespace Welnevio
       (
         v =>
         {
+          // The masks' own uniform groups become subgroups of "Masks" (Masks.<group>).
+          v.uniformGroup = "Masks";
           var maskCode = v.GetShaderCode( context );
 
           if ( maskCode == null )
@@ -42,12 +44,6 @@ namespace Welnevio
           Lists.Add( code, maskCode );
         }
       );
-
-      // In the Variables phase all per-variable uniform groups are nested in one "Masks" group.
-      if ( context.isVariablesPhase )
-      {
-        code = AsUniformGroup( "Masks", code );
-      }
 
       return ToVariants( code );
     }

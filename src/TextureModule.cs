@@ -309,7 +309,8 @@ namespace Welnevio
 
       if( ShaderPhase.Fragment == context.phase )
       {
-        if(     DomainMode.Texture == _domainMode
+        if(     DomainMode.Value == _domainMode
+             || DomainMode.Texture == _domainMode
              || DomainMode.Texture_Scale == _domainMode
              || DomainMode.Texture_Scale_Offset == _domainMode 
              || DomainMode.Texture_Scale_Intensity == _domainMode )
@@ -320,7 +321,12 @@ namespace Welnevio
           var sampledName = GetSampledName();
 
           var sampled = "vec4 " + sampledName + " = texture( " + samplerName + ", " + _uvChannel + " );";
-          lines.Add( sampled);
+
+          // Value mode has no sampler: its target is written from the value uniform.
+          if( DomainMode.Value != _domainMode )
+          {
+            lines.Add( sampled);
+          }
 
           var sampleSelect = "";
 
@@ -383,6 +389,10 @@ namespace Welnevio
             lines.Add( _target + assignmentOperator + sampledName + sampleSelect + ";");
             lines.Add( _scaleTarget + assignmentOperator + _domainScaleName + ";");
           }
+          else if( DomainMode.Value == _domainMode )
+          {
+            lines.Add( _target + assignmentOperator + _domainValueName + ";");
+          }
           else
           {
             lines.Add( _target + assignmentOperator + sampledName + sampleSelect + scaleString + ";");
@@ -403,8 +413,7 @@ namespace Welnevio
         }
       }
         
-      // Other phases get null, and so does the Fragment phase in Value mode, since it emits no
-      // sampling code.
+      // Other phases get null.
       return null;
     }
   }

@@ -66,11 +66,9 @@ uniform vec2 mapSize = vec2( 1024.0 );
 uniform vec2 mapCenter = vec2( 0.0 );
 group_uniforms;
 
-// Particle stages have no derivatives, so textures are read at the top mip level.
-vec4 sampleAt( sampler2D map, vec2 uv )
-{
-  return textureLod( map, uv, 0.0 );
-}
+// Particle stages have no derivatives, so textures are read at the top mip level. A macro, not a
+// function: Godot refuses one sampler parameter fed samplers of differing filter, repeat or hints.
+#define sampleAt( map, uv ) textureLod( map, uv, 0.0 )
 
 mat3 foliageEulerDegrees( vec3 degrees )
 {
