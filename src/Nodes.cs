@@ -435,7 +435,8 @@ namespace Welnevio
         oldParent.RemoveChild( node );
       }
 
-      AddAndOwn( parent, node );
+      // Only moved, not owned: nodes built from data (glyphs) are not saved into the scene.
+      parent.AddChild( node );
     }
 
     /// <summary>

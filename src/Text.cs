@@ -64,7 +64,7 @@ namespace Welnevio
         return "number " + c;
       }
 
-      return Regex.Replace( c.ToString(), @"[!?.\-#+\[\]:,;_/]", (m)=>
+      return Regex.Replace( c.ToString(), @"[\s\S]", (m)=>
       {
         switch( m.Value )
         {

@@ -382,6 +382,7 @@ namespace Welnevio
 				_position = startPosition;
 				_lastPosition = startPosition;
 				_furthestPointFromStart = Vector2.Zero;
+				_biggestDistance = 0f;
 				_phase = UIDraggingEvent.Phase.Start;
 			}
 
@@ -390,8 +391,6 @@ namespace Welnevio
 				_lastPosition = _position;
 				_position = position;
 
-				// _biggestDistance is not reset by SetStart, so maximumMovement keeps the largest
-				// value across drags of the same button.
 				var distance = position.DistanceTo(_startPosition);
 
 				if (distance > _biggestDistance)

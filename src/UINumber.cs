@@ -547,11 +547,11 @@ public partial class UINumber:Resource
         }
 
         // This is the fast path for plain units of up to three characters, such as "em", "vw" or
-        // "uiw". "value", "relative" and every real formula are longer and fall through to the
-        // expression path, even when they are a single name.
+        // "uiw", and for the empty unit, which counts as pixels. "value", "relative" and every real
+        // formula are longer and fall through to the expression path, even when they are a single name.
         if( number.unit.Length <= 3 )
         {
-            if( number.unit == "%" || number.unit == "px" || _variables.Contains( number.unit ) )
+            if( number.unit == "" || number.unit == "%" || number.unit == "px" || _variables.Contains( number.unit ) )
             {
                 return number.value * UINumber.ComputeBaseValue( control, number, width, height, relative );
             }
@@ -588,8 +588,8 @@ public partial class UINumber:Resource
         // becomes "2*em + 3*vw", which Expression can parse.
         unit = RegexUtility.Replace( unit,  @"\b(\d+)\s*(em|v[wh]|p[wh]|c[wh]|c[xy]|ui[wh])\b"  , "$1*$2" );
 
-        // Any identifier that is not one of _variables makes the whole formula resolve to 0. An
-        // empty unit string does the same, and so does a lexer error.
+        // Any identifier that is not one of _variables makes the whole formula resolve to 0, and so
+        // does a lexer error.
         if( !IsValid( unit ) )
         {
             return 0.0f;

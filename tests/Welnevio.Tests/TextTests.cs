@@ -87,6 +87,8 @@ public class TextTests
 		Assert.Equal( "ab", "abc".ExtractCommonStart( "abd" ) );
 		Assert.Equal( "uppercase letter a", 'A'.MapCharacterToName() );
 		Assert.Equal( "hash", '#'.MapCharacterToName() );
+		Assert.Equal( "space", ' '.MapCharacterToName() );
+		Assert.Equal( "u0040", '@'.MapCharacterToName() );
 		Assert.Equal( "sampledColor", "sampled".ExtendVariableName( "color" ) );
 	}
 

@@ -25,6 +25,12 @@ public class UITests
 		Assert.Equal( new Vector2( -2, -4 ), ev.movementSinceLastFrame );
 		Assert.Equal( new Vector2( 13, 14 ), ev.furthestPointToStart );
 		Assert.Equal( 5f, ev.maximumMovement );
+
+		// the UI reuses one event per button: a new drag starts its maximum afresh
+		ev.SetStart( Vector2.Zero );
+		ev.UpdatePosition( new Vector2( 1, 0 ) );
+		Assert.Equal( 1f, ev.maximumMovement );
+		Assert.Equal( new Vector2( 1, 0 ), ev.furthestPointToStart );
 	}
 
 	[Fact]
