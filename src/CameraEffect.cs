@@ -65,7 +65,7 @@ public class CameraEffectRunner
 	{
 		// Remember where the shared timeline stands now, so this runner's own time starts at 0 at
 		// construction.
-		timelineOffset = effect.timeline.position;
+		timelineOffset = TimeLineManager.Ensure( effect.timeline ).position;
 		randomOffsets = new List<Vector3>();
 
 		// One random offset per curve, matched by index; Update assumes the curve count has not
@@ -78,7 +78,7 @@ public class CameraEffectRunner
 
 	public void Update()
 	{
-		var timelinePosition = effect.timeline.position;
+		var timelinePosition = TimeLineManager.Ensure( effect.timeline ).position;
 				
 		timePosition = timelinePosition - timelineOffset;
 

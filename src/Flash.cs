@@ -122,7 +122,7 @@ namespace Welnevio
 
       Color color = flashEffect.color.GetHDRColor();
 
-      TimeLine timeline = flashEffect.timeline;
+      TimeLine timeline = TimeLineManager.Ensure( flashEffect.timeline );
 
       
       randomization = curve.Randomize( lcg ); 

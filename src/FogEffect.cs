@@ -20,9 +20,24 @@ public partial class FogEffect:PostProcessVolumeEffect
 			return;
 		}
 
-		env.FogEnabled = true;
+		env.FogEnabled = enabled;
 		env.FogLightColor = env.FogLightColor.Lerp( color, amount );
 		env.FogDensity = Mathf.Lerp( env.FogDensity, density, amount );
 		env.FogSkyAffect = Mathf.Lerp( env.FogSkyAffect, skyAffect, amount );
+	}
+
+	public override void TakeFrom( WorldEnvironment environment )
+	{
+		var env = environment.Environment;
+
+		if ( env == null )
+		{
+			return;
+		}
+
+		enabled = env.FogEnabled;
+		color = env.FogLightColor;
+		density = env.FogDensity;
+		skyAffect = env.FogSkyAffect;
 	}
 }

@@ -20,10 +20,26 @@ public partial class GlowEffect:PostProcessVolumeEffect
 			return;
 		}
 
-		env.GlowEnabled = true;
+		env.GlowEnabled = enabled;
 		env.GlowIntensity = Mathf.Lerp( env.GlowIntensity, intensity, amount );
 		env.GlowStrength = Mathf.Lerp( env.GlowStrength, strength, amount );
 		env.GlowBloom = Mathf.Lerp( env.GlowBloom, bloom, amount );
 		env.GlowHdrThreshold = Mathf.Lerp( env.GlowHdrThreshold, hdrThreshold, amount );
+	}
+
+	public override void TakeFrom( WorldEnvironment environment )
+	{
+		var env = environment.Environment;
+
+		if ( env == null )
+		{
+			return;
+		}
+
+		enabled = env.GlowEnabled;
+		intensity = env.GlowIntensity;
+		strength = env.GlowStrength;
+		bloom = env.GlowBloom;
+		hdrThreshold = env.GlowHdrThreshold;
 	}
 }

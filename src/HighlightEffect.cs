@@ -345,6 +345,10 @@ namespace Welnevio
                 oMaterial.albedo.Set( tweenColor.Fade( overlayOpacity ) );
                 oMaterial.opacityModulationStrength.Set( transitionModulationStrength );
               }
+              else if( OverlayMaterialMode.Custom_Material == overlayMaterialMode && overlayCustomMaterial != null )
+              {
+                overlayCustomColorProperty.Set( m.NextPass ?? m, tweenColor );
+              }
             }
           );
         }

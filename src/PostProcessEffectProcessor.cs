@@ -5,11 +5,13 @@ using Godot;
 namespace Welnevio;
 
 /// <summary>
-/// Collects the effects of type T from the volumes and applies their average, weighted by each
-/// volume's current weight, to the environment. Volumes without weight change nothing, so with no
-/// weighted volume the environment keeps its settings.
+/// Collects the effects of type T from the volumes and blends their average, weighted by each
+/// volume's current weight, into the environment's own settings by the total weight (capped at 1):
+/// one volume at weight 0.25 moves a setting a quarter of the way, and with no weighted volume the
+/// environment is back to its own settings. These are taken the first time the stack is applied
+/// to an environment.
 /// </summary>
-public class PostProcessEffectProcessor<T>:IPostProcessEffectProcessor where T:PostProcessVolumeEffect
+public class PostProcessEffectProcessor<T>:IPostProcessEffectProcessor where T:PostProcessVolumeEffect, new()
 {
 	protected List<PostProcessVolume> _volumes = new List<PostProcessVolume>();
 	protected List<T> _effects = new List<T>();
@@ -32,9 +34,13 @@ public class PostProcessEffectProcessor<T>:IPostProcessEffectProcessor where T:P
 		});
 	}
 
+	protected WorldEnvironment _environment;
+	protected T _own;
+
 	/// <summary>
-	/// A running average: each effect moves the result toward itself by its weight over the
-	/// weight summed so far, so weights 1 and 3 end at 1/4 of the first and 3/4 of the second.
+	/// Restores the environment's own settings, then lerps toward each effect in turn. The amounts
+	/// make the row end at own × (1 − total) + Σ weight / sum × total × effect: the last effect is
+	/// lerped by its share, each earlier one by its share over what the later ones leave.
 	/// </summary>
 	public void Apply( WorldEnvironment environment )
 	{
@@ -43,7 +49,20 @@ public class PostProcessEffectProcessor<T>:IPostProcessEffectProcessor where T:P
 			return;
 		}
 
+		if ( _environment != environment )
+		{
+			_environment = environment;
+			_own = new T();
+			_own.TakeFrom( environment );
+		}
+
+		_own.Apply( environment, 1 );
+
 		var sum = 0f;
+		_volumes.ForEach( v => sum += Mathf.Max( v.currentWeight, 0 ) );
+
+		var total = Mathf.Min( sum, 1 );
+		var applied = 0f;
 
 		for ( int i = 0; i < _effects.Count; i++ )
 		{
@@ -54,8 +73,9 @@ public class PostProcessEffectProcessor<T>:IPostProcessEffectProcessor where T:P
 				continue;
 			}
 
-			sum += weight;
-			_effects[ i ].Apply( environment, weight / sum );
+			var share = weight / sum * total;
+			applied += share;
+			_effects[ i ].Apply( environment, share / ( 1 - total + applied ) );
 		}
 	}
 }

@@ -15,4 +15,16 @@ public partial class PostProcessVolumeEffect:Resource
 	/// Effects without environment settings of their own leave it unchanged.
 	/// </summary>
 	public virtual void Apply( WorldEnvironment environment, float amount ){}
+
+	/// <summary>
+	/// Whether Apply turns the setting on: true for a volume's effect; the environment's own state
+	/// in an effect filled by TakeFrom.
+	/// </summary>
+	public bool enabled = true;
+
+	/// <summary>
+	/// Fills this effect with the environment's current settings, so that applying it by 1 restores
+	/// them.
+	/// </summary>
+	public virtual void TakeFrom( WorldEnvironment environment ){}
 }

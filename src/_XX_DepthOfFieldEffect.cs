@@ -25,9 +25,20 @@ public partial class _XX_DepthOfFieldEffect:PostProcessVolumeEffect
 			environment.CameraAttributes = attributes;
 		}
 
-		attributes.DofBlurFarEnabled = true;
+		attributes.DofBlurFarEnabled = enabled;
 		attributes.DofBlurFarDistance = Mathf.Lerp( attributes.DofBlurFarDistance, farDistance, amount );
 		attributes.DofBlurFarTransition = Mathf.Lerp( attributes.DofBlurFarTransition, farTransition, amount );
 		attributes.DofBlurAmount = Mathf.Lerp( attributes.DofBlurAmount, blurAmount, amount );
+	}
+
+	public override void TakeFrom( WorldEnvironment environment )
+	{
+		// Without attributes the environment has the defaults of new ones, far blur off.
+		var attributes = environment.CameraAttributes as CameraAttributesPractical ?? new CameraAttributesPractical();
+
+		enabled = attributes.DofBlurFarEnabled;
+		farDistance = attributes.DofBlurFarDistance;
+		farTransition = attributes.DofBlurFarTransition;
+		blurAmount = attributes.DofBlurAmount;
 	}
 }
