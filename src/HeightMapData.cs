@@ -108,8 +108,9 @@ public class HeightMapData
       {
         var pose = new Pose();
 
-        var x = uv.X * width;
-        var y = uv.Y * height;
+        // uv 0..1 spans the samples 0 to width - 1 (height - 1).
+        var x = uv.X * ( width - 1 );
+        var y = uv.Y * ( height - 1 );
 
         var h = GetLerped( x, y );
 

@@ -153,9 +153,13 @@ namespace Welnevio
                     throw new Exception();
                 }
 
-                // A quote directly after a backslash is taken as escaped, so an escaped backslash
-                // before a closing quote is not told apart.
-                if (source[offset] == '"' && source[offset - 1] != '\\')
+                // A backslash escapes the next character, so an escaped backslash before a quote
+                // leaves that quote closing the string.
+                if (source[offset] == '\\')
+                {
+                    offset++;
+                }
+                else if (source[offset] == '"')
                 {
                     var length = offset - start + 1;
                     var type = IsIdentifier(offset + 1) ? JSONLexerEventType.IDENTIFIER : JSONLexerEventType.STRING;
@@ -204,7 +208,7 @@ namespace Welnevio
         }
 
         /// <summary>
-        /// Digits, one leading minus and one dot are accepted; for "-1.5" at 0 the length is 4 and
+        /// Digits, one leading minus, one dot and one exponent are accepted; for "-1.5" at 0 the length is 4 and
         /// 3 is returned.
         /// </summary>
         private int LexNumber(int offset)
@@ -246,14 +250,15 @@ namespace Welnevio
                 {
                     if (!seenE)
                     {
-                        // At least two characters must follow the e before it is considered.
-                        if (offset + 2 < source.Length)
+                        // The exponent's sign is optional: 1e5, 1E5, 1e+5 and 1e-5. A sign is stepped
+                        // over here, the e below.
+                        if (offset + 1 < source.Length)
                         {
                             char m = source[offset + 1];
-                            seenE = m == '+' || m == '-';
+                            seenE = m == '+' || m == '-' || char.IsDigit(m);
                             expectDigit = seenE;
                         }
-                        if (expectDigit)
+                        if (expectDigit && !char.IsDigit(source[offset + 1]))
                         {
                             offset++;
                         }

@@ -569,8 +569,8 @@ public static class RegexUtility
     }
 
     /// <summary>
-    /// Plain numbers pass through unscaled, and percentages map 50% to 0.5. Three components get
-    /// alpha 1, and a fourth is kept as alpha.
+    /// Plain channel numbers map 255 to 1, and percentages map 50% to 0.5. Three components get
+    /// alpha 1, and a fourth is kept as alpha, as given.
     /// </summary>
     public static Color ParseRGBColor( string source, Color alternative )
     {
@@ -580,7 +580,7 @@ public static class RegexUtility
       // Spaces around each value are accepted by double.Parse's default number style.
       var values = Lists.Map( Split( source, @"\," ), (string value, int index)=>
       {
-        return !value.Contains("%") ? ParseFloat( value ) : (float)ParsePercentage( value );
+        return value.Contains("%") ? (float)ParsePercentage( value ) : ParseFloat( value ) / ( index < 3 ? 255f : 1f );
       });
 
       if( values.Count == 3 )
@@ -866,6 +866,10 @@ public static List<string> SplitLines(string source)
       // becomes "a/b".
       path = _EnsureForwardSlashes( path );
 
+      // A protocol ("res://") keeps its slashes; the rules apply to the path behind it.
+      var protocol = ExtractPathProtocol( path );
+      path = path.Substring( protocol.Length );
+
       var leading = @"^\/+";
       var trailing = @"\/+$";
       var multiple = @"\/\/+";
@@ -874,6 +878,6 @@ public static List<string> SplitLines(string source)
       path = Regex.Replace(path, trailing, "");
       path = Regex.Replace(path, multiple, "/");
 
-      return path;
+      return protocol + path;
     }
 }

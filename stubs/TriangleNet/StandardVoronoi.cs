@@ -13,7 +13,8 @@ namespace TriangleNet.Voronoi
 	/// Voronoi diagram dual to a Delaunay mesh, one face per input vertex (Faces[i] belongs to
 	/// vertex id i). Voronoi vertex ids: the circumcentre of triangle t has id t; after them come
 	/// the ends of the rays of hull edges. A ray starting inside the bounding box of the input
-	/// points ends on that box, else it is as long as its hull edge. Cells are walked
+	/// points ends on that box, else (and where it starts on the box) it is as long as its hull
+	/// edge, so that no ray end lies on its start. Cells are walked
 	/// counter-clockwise; cells of hull vertices are open chains from one ray end to the other.
 	/// </summary>
 	public class StandardVoronoi
@@ -222,7 +223,8 @@ namespace TriangleNet.Voronoi
 			{
 				var tx = dx > 0 ? ( mesh.maxX - start.x ) / dx : dx < 0 ? ( mesh.minX - start.x ) / dx : double.MaxValue;
 				var ty = dy > 0 ? ( mesh.maxY - start.y ) / dy : dy < 0 ? ( mesh.minY - start.y ) / dy : double.MaxValue;
-				distance = Math.Min( tx, ty );
+				var toBox = Math.Min( tx, ty );
+				distance = toBox > length * 1e-9 ? toBox : length;
 			}
 
 			end = new Point( start.x + dx * distance, start.y + dy * distance );

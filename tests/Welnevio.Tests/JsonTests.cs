@@ -16,6 +16,9 @@ public class JsonTests
 		Assert.True( json.ByPath<JSONValue>( "b", "c" ).booleanValue );
 		Assert.Equal( JSONDataType.NULL, json.ByPath<JSONValue>( "b", "d" ).dataType );
 		Assert.Equal( 0, json.GetObject( "e" ).size );
+
+		Assert.Equal( 100000.0, JSON.Parse( "[1e5]" ).AsArray().Get( 0 ).numberValue );
+		Assert.Equal( "a\\", JSON.Parse( "[\"a\\\\\"]" ).AsArray().Get( 0 ).stringValue );
 	}
 
 	[Theory]
