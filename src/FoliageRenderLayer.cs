@@ -223,6 +223,8 @@ public class FoliageRenderLayer
     var cellSize = m.cellSize.GetCached();
     var radius = Mathf.CeilToInt( colliderCellSize / cellSize );
     var origin = ( center / cellSize ).Floor() * cellSize;
+    // As in the shader, cells lie half a cell off on an axis with an odd cell count.
+    var lattice = new Vector2( m.width.GetCached() % 2, m.height.GetCached() % 2 ) * 0.5f * cellSize;
 
     var cells = new List<Vector2>();
 
@@ -230,7 +232,7 @@ public class FoliageRenderLayer
     {
       for ( int z = -radius; z <= radius; z++ )
       {
-        cells.Add( origin + new Vector2( x, z ) * cellSize );
+        cells.Add( origin + lattice + new Vector2( x, z ) * cellSize );
       }
     }
 

@@ -398,7 +398,8 @@ namespace Welnevio
 
       for ( int i = 0; i < numChildren; i++ )
       {
-        if ( parent.GetChild( i ) is T t && t.Name == name )
+        // Without a name the first child of type T is the one.
+        if ( parent.GetChild( i ) is T t && ( name == null || t.Name == name ) )
         {
           return t;
         }

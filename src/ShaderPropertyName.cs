@@ -44,8 +44,8 @@ public abstract partial class ShaderPropertyName: Godot.Resource
 
     if ( shaderMaterial != null )
     {
-      var variant = shaderMaterial.GetShaderParameter( propertyName );     
-      return variant.As<T>();
+      // A uniform the material never set reads as the shader's default value.
+      return new UniformMember{ name = propertyName }.Get<T>( shaderMaterial );
     }
 
     return _GetStandardValue<T>( material, fallback );

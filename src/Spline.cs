@@ -94,6 +94,21 @@ namespace Welnevio
 			return curve;
 		}
 
+		/// <summary>
+		/// The curve in the space of node, for geometry that node places as its child.
+		/// </summary>
+		public SplineCurve GetCurveIn( Node3D node )
+		{
+			var toNode = node.GlobalTransform.AffineInverse();
+			var curve = new SplineCurve();
+
+			GetCurve().points.ForEach(
+				p => curve.points.Add( new SplineCurvePoint(){ position = toNode * p.position, rotation = ( toNode.Basis.GetRotationQuaternion() * p.rotation ).Normalized(), twist = p.twist } )
+			);
+
+			return curve;
+		}
+
 		int GetNumSamples()
 		{
 			return Mathf.Max( 2, GetCurve().points.Count * 10 );

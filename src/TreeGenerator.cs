@@ -185,8 +185,9 @@ public partial class TreeGenerator:Node3D
             var numLeaves = tb.height / leafSize * random.Sample( leavesDensity );
 
 
+            // The meshes are children of the generator, so they are built in its space.
             var spline = tb.GetSpline( this );
-            var curve = spline.GetCurve(); 
+            var curve = spline.GetCurveIn( this ); 
 
             for( int j = 0; j < numLeaves; j ++ )
             {
@@ -305,7 +306,7 @@ public partial class TreeGenerator:Node3D
     MeshGeometry CreateBranchMesh( TreeBranch tb )
     {
         TubeGeometry tg = new TubeGeometry();
-        tg.curve = tb.GetSpline( this ).GetCurve();
+        tg.curve = tb.GetSpline( this ).GetCurveIn( this );
         float normalizedLevel = tb.level / (float) maxLevel;
         float radialSegmentsMultiplier = this.radialSegementsMultiplier.Sample( normalizedLevel );
         // Deeper levels can use fewer segments. For example, 8 segments times a multiplier of 0.5

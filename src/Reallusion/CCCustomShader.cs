@@ -135,7 +135,8 @@ public class CCCustomShader: CCImportFileBase
     {
         var path = GetImageTexturePath( name );        
 
-        return GetTextureFromRelativePath( path );
+        // A missing image entry has no texture.
+        return path == null ? null : GetTextureFromRelativePath( path );
     }
 
     /// <summary>

@@ -26,5 +26,7 @@ public class CCImportTests
 		Assert.Equal( 0.5f, head.customShader.GetFloatVariable( "Micro Normal Strength" ) );
 		Assert.Null( file.ccObject.meshes[ 0 ].materials[ 1 ].customShader );
 		Assert.Equal( "Hair_Transparency", file.ccObject.meshes[ 1 ].materials[ 0 ].name );
+		// "Set Materials" asks for custom images the export may not have: a missing one is null
+		Assert.Null( file.ccObject.meshes[ 1 ].materials[ 0 ].customShader.GetHairRootMap() );
 	}
 }
