@@ -51,8 +51,8 @@ namespace Welnevio
       {
         if ( isNear )
         {
-          var uniform1 = RegexUtility.LineBreak( ShaderGenerationModule.Uniform( fadeOutDistance, 0, 0.1f, 5000 ) );
-          var uniform2 = RegexUtility.LineBreak( ShaderGenerationModule.Uniform( fadeInDistance, 0, 0.5f, 5000 ) );
+          var uniform1 = RegexUtility.LineBreak( ShaderGenerationModule.Uniform( fadeOutDistance, 0.1f, 0, 5000 ) );
+          var uniform2 = RegexUtility.LineBreak( ShaderGenerationModule.Uniform( fadeInDistance, 0.5f, 0, 5000 ) );
               
           return ShaderGenerationModule.ToCode
           ( 
@@ -60,8 +60,8 @@ namespace Welnevio
           );
         }
             
-        var uniformFar1 = RegexUtility.LineBreak( ShaderGenerationModule.Uniform( fadeInDistance, 0, 0.1f, 5000 ) );
-        var uniformFar2 = RegexUtility.LineBreak( ShaderGenerationModule.Uniform( fadeOutDistance, 0, 0.5f, 5000 ) );
+        var uniformFar1 = RegexUtility.LineBreak( ShaderGenerationModule.Uniform( fadeInDistance, 0.1f, 0, 5000 ) );
+        var uniformFar2 = RegexUtility.LineBreak( ShaderGenerationModule.Uniform( fadeOutDistance, 0.5f, 0, 5000 ) );
 
         return ShaderGenerationModule.ToCode
         (

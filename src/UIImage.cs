@@ -630,9 +630,11 @@ namespace Welnevio
             float h = UINumber.Compute( this, UIStyleNumberProperty.Height, textureHeight, textureHeight );
             Size = new Vector2( w, h );
 
-            // Modulation and shader values are only written after the material checks below pass,
-            // so a missing material, UI or size property name also skips Modulate and
-            // SelfModulate.
+            // The modulation colours belong to the node; the shader values below need the material,
+            // the UI and its size property name.
+            Modulate = UIColor.Compute( this, UIStyleColorProperty.ModulationColor, "", Colors.White );
+            SelfModulate = UIColor.Compute( this, UIStyleColorProperty.SelfModulationColor, "", Colors.White );
+
             if( Material == null )
             {
                 return;
@@ -649,14 +651,6 @@ namespace Welnevio
             // own pixel space.
             ui.settings.sizePropertyName.Set( Material, this.Size );
 
-
-
-            
-            
-            Modulate = UIColor.Compute( this, UIStyleColorProperty.ModulationColor, "", Colors.White );
-
-            
-            SelfModulate = UIColor.Compute( this, UIStyleColorProperty.SelfModulationColor, "", Colors.White );
 
 
             
