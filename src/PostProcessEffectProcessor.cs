@@ -8,8 +8,8 @@ namespace Welnevio;
 /// Collects the effects of type T from the volumes and blends their average, weighted by each
 /// volume's current weight, into the environment's own settings by the total weight (capped at 1):
 /// one volume at weight 0.25 moves a setting a quarter of the way, and with no weighted volume the
-/// environment is back to its own settings. These are taken the first time the stack is applied
-/// to an environment.
+/// environment is back to its own settings. These are taken the first time effects of type T are
+/// applied to an environment; without such effects the environment is left alone.
 /// </summary>
 public class PostProcessEffectProcessor<T>:IPostProcessEffectProcessor where T:PostProcessVolumeEffect, new()
 {
@@ -36,6 +36,7 @@ public class PostProcessEffectProcessor<T>:IPostProcessEffectProcessor where T:P
 
 	protected WorldEnvironment _environment;
 	protected T _own;
+	protected bool _blended;
 
 	/// <summary>
 	/// Restores the environment's own settings, then lerps toward each effect in turn. The amounts
@@ -44,10 +45,13 @@ public class PostProcessEffectProcessor<T>:IPostProcessEffectProcessor where T:P
 	/// </summary>
 	public void Apply( WorldEnvironment environment )
 	{
-		if ( environment == null )
+		// Without effects of this type the environment is left alone, once its own settings are back.
+		if ( environment == null || ( _effects.Count == 0 && ! _blended ) )
 		{
 			return;
 		}
+
+		_blended = _effects.Count > 0;
 
 		if ( _environment != environment )
 		{
