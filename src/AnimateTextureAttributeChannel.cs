@@ -48,6 +48,12 @@ public partial class AnimateTextureAttributeChannel:SequenceAction, Animator
 			return;
 		}
 
+		// A retrigger cancels the running run, which then stops writing.
+		if( _running )
+		{
+			DispatchCancelled( GetLastSequenceActionID() );
+		}
+
 		var actionID= DispatchStart();
 
 		_running=true;
@@ -58,8 +64,8 @@ public partial class AnimateTextureAttributeChannel:SequenceAction, Animator
 
 		TimeLineManager.ScheduleSpanIn( tl, 0, duration.GetDurationInSeconds(), (span,type)=>
 		{
-			// -1 marks a cancelled run, so later span updates do nothing.
-			if( actionID == -1 )
+			// A cancelled run (-1) or one a later trigger interrupted does nothing on later updates.
+			if( actionID != GetLastSequenceActionID() )
 			{
 				return;
 			}

@@ -54,6 +54,12 @@ public partial class AnimateTransform:SequenceAction, Animator
 		var duration = animations!.GetMaxDuration( _randomizations );
 		var start = timeline.position;
 
+		// A retrigger cancels the running run, which then stops writing.
+		if( _running )
+		{
+			DispatchCancelled( GetLastSequenceActionID() );
+		}
+
 		var actionID = DispatchStart();
 		_running = true;
 
@@ -69,8 +75,8 @@ public partial class AnimateTransform:SequenceAction, Animator
 			duration, 
 			(span, type)=>
 			{				
-				// -1 marks this run as cancelled, so later span updates do nothing.
-				if( actionID == -1 )
+				// A cancelled run (-1) or one a later trigger interrupted does nothing on later updates.
+				if( actionID != GetLastSequenceActionID() )
 				{
 					return;
 				}

@@ -67,6 +67,21 @@ public partial class ScreenShake:Action
 		var effect = new CameraEffect();	
 		// Settings and its duration must be assigned. If either is null, this line throws.
 		effect.timeline = TimeLineManager.Ensure( settings.duration.timeLine );
+
+		// One curve per axis, fading from full strength to 0, with a random sign on every update.
+		var fade = new Curve();
+		fade.AddPoint( new Vector2( 0, 1 ) );
+		fade.AddPoint( new Vector2( 1, 0 ) );
+
+		CameraEffectTargetAnimationCurve Shake( CameraEffectTargetType target, float scale )
+		{
+			return new CameraEffectTargetAnimationCurve
+			{
+				target = target, scaleY = scale, duration = settings.duration.seconds, curve = fade, flipScaleYRandomly = true
+			};
+		}
+
+		effect.animations = [ Shake( CameraEffectTargetType.Position_X, settings.shakeX ), Shake( CameraEffectTargetType.Position_Y, settings.shakeY ) ];
 		slot.SetCameraEffect( effect );		
 	}
 }

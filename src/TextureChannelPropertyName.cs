@@ -9,7 +9,7 @@ namespace Welnevio
             => this._Set(material, value);
 
         public global::Godot.BaseMaterial3D.TextureChannel Get(Godot.Material material)
-            => (global::Godot.BaseMaterial3D.TextureChannel)this._Get(material, 0);
+            => this._Get<global::Godot.BaseMaterial3D.TextureChannel>(material);
 
         /// <summary>
         /// Reported as Int because shaders receive the TextureChannel choice as its integer value.

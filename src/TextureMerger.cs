@@ -250,11 +250,11 @@ public partial class TextureMerger:Node
 
     private void CreateCustomLayout()
     {
+        Nodes.RemoveAndDeleteChildrenOfType<MeshInstance3D>( X_textureMergerViewport );
+
         for( var t = 0; t < _textures.Count; t++ )
         {
-            // Quads here go under outputTarget, not the merger viewport, and earlier quads are not
-            // removed first.
-            var child = Nodes.CreateChild<MeshInstance3D>(outputTarget, "Texture " + (t+1));
+            var child = Nodes.CreateChild<MeshInstance3D>(X_textureMergerViewport, "Texture " + (t+1));
 
             // customPositions and customSizes must each hold at least as many entries as there are
             // textures, otherwise indexing throws.
