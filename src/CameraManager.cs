@@ -442,7 +442,7 @@ namespace Welnevio
 
          // If every smoothed priority is zero or negative, the camera keeps last frame's
          // transform. This also prevents dividing by zero below.
-         if( sumPriority == 0 )
+         if( sumPriority == 0 || camera == null )
          {
             return;
          }
