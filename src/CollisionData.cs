@@ -33,7 +33,7 @@ namespace Welnevio
             normal = kinematicCollision3D.GetNormal( collisionIndex );
             collider = kinematicCollision3D.GetCollider( collisionIndex ) as Node;
             rid =  kinematicCollision3D.GetColliderRid( collisionIndex );
-            shape =  kinematicCollision3D.GetColliderShape( collisionIndex ) as Shape3D;
+            shape =  ( kinematicCollision3D.GetColliderShape( collisionIndex ) as CollisionShape3D )?.Shape;
         }
 
         void Reset()
@@ -151,7 +151,8 @@ namespace Welnevio
             this.collider = collider;
             normal = result["normal"].AsVector3();
             position = result["position"].AsVector3();
-            shape = result["shape"].As<Shape3D>();
+            var shapeOwner = collider as CollisionObject3D;
+            shape = shapeOwner == null ? null : ( shapeOwner.ShapeOwnerGetOwner( shapeOwner.ShapeFindOwner( result["shape"].AsInt32() ) ) as CollisionShape3D )?.Shape;
             rid = result["rid"].AsRid();
         }
 
