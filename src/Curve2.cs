@@ -9,7 +9,7 @@ namespace Welnevio
 	/// </summary>
 	public abstract class Curve2
 	{
-		private float _gradientSamplingRange = Mathf.Pow( 10, -8 ); 
+		private float _gradientSamplingRange = Mathf.Pow( 10, -3 ); 
 		
 		public abstract Vector2 SampleAt( float t );
 
