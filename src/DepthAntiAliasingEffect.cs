@@ -5,7 +5,7 @@ namespace Welnevio;
 
 [Tool]
 [GlobalClass]
-public abstract partial class DepthAntiAliasingEffect:SingleShaderCompositorEffect
+public partial class DepthAntiAliasingEffect:SingleShaderCompositorEffect
 {
     public static readonly string shaderPath = WelnevioCompositorEffect.Path( "DepthAntiAliasing/DepthAntiAliasingShader.glsl" );
 
