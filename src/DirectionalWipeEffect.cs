@@ -8,7 +8,7 @@ namespace Welnevio{
 	{
 		[ExportGroup("Directional", "")]
 		[Export(PropertyHint.Range, "0,360")] public float angle;
-		[Export(PropertyHint.Range, "0,0.5")] public DirectionType directionType;
+		[Export] public DirectionType directionType;
 		[Export(PropertyHint.Range, "0,0.5")] public float fade = 0.1f;
 		public enum DirectionType
 		{
