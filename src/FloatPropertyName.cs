@@ -91,7 +91,7 @@ namespace Welnevio
 
                 if ( v.VariantType == Variant.Type.Vector2)
                 {
-                    var t = v.AsVector3();
+                    var t = v.AsVector2();
 
                     t[componentIndex] = value;
 
