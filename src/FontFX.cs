@@ -28,6 +28,7 @@ public partial class FontFX : Node3D
 		set
 		{
 			_font = value;
+			ClearCache();
 			_Update();
 		}
 		get => _font;
