@@ -91,7 +91,7 @@ namespace Welnevio
 			{
 				// t runs from 0 to 1 inclusive, so the first and last poles sit on the two ends of
 				// the curve.
-				var t = i / (float) ( samples - 1);
+				var t = samples > 1 ? i / (float) ( samples - 1) : 0.0f;
 
 				var position = equalSpacedCurve.PositionAt( t );
 
