@@ -46,7 +46,7 @@ namespace Welnevio
 			for( var i = 0; i < samples; i++ )
 			{
 				// t runs from 0 to 1 inclusive, so points land on both ends of the curve.
-				var t = i / (float) ( samples - 1);
+				var t = samples > 1 ? i / (float) ( samples - 1) : 0f;
 
 				var position = equalSpacedCurve.PositionAt( t );
 
