@@ -57,6 +57,14 @@ namespace Welnevio
             // The noise value picks an entry by where it falls on the cumulative weight line.
             var index = _FindElementIndexWithWeights( childGeneratorWeights, n );
 
+            if( index < 0 || index >= childGenerators.Count )
+            {
+                p.scene = packedScene;
+                p.parent = container;
+
+                return;
+            }
+
             var c = childGenerators[index];
             
             // Entry settings override the scatterer's own scene and container only when the entry
