@@ -18,8 +18,13 @@ namespace Welnevio
     /// </summary>
     public override List<ShaderCode> GetGeometryCode( ShaderGenerationContext context, int offsetIndex )
     {
-      // offsetIndex is not used in this method. Every emitted name is unsuffixed, so all instances
-      // share the "Terrain" uniform group.
+      // Only the first terrain modifier (deformer or terrain offset) emits code. Every emitted name
+      // is unsuffixed, so all instances share the "Terrain" uniform group.
+      if ( offsetIndex > 0 )
+      {
+        return null;
+      }
+
       if ( ShaderPhase.Includes == context.phase )
       {
         return ShaderGenerationModule.IncludeFromLibrary( "Terrain" );
@@ -56,6 +61,14 @@ namespace Welnevio
     }
     
     
+    /// <summary>
+    /// Terrain offsets emit the same unsuffixed terrain code, so both count as one type.
+    /// </summary>
+    public override bool IsSameType( GeometryModifier modifier )
+    {
+      return modifier is GeometryShapeDeformer || modifier is GeometryTerrainOffset;
+    }
+
     public enum Shape{ Sphere, Capsule, Round_Cone };
     
     

@@ -14,8 +14,8 @@ namespace Welnevio
     {
       
 
-      // The terrain uniforms and block carry no suffix. A second instance would declare the same
-      // uniforms again, so only index 0 is allowed.
+      // The terrain uniforms and block carry no suffix. A second instance, or a shape deformer
+      // before it, would declare the same uniforms again, so only index 0 is allowed.
       if ( offsetIndex != 0 )
       {
         throw new Exception( "Unique component, can't be used multiple times" );
@@ -55,6 +55,14 @@ namespace Welnevio
       
       // Phases other than Includes, Variables and Vertex contribute nothing.
       return null;
+    }
+
+    /// <summary>
+    /// Shape deformers emit the same unsuffixed terrain code, so both count as one type.
+    /// </summary>
+    public override bool IsSameType( GeometryModifier modifier )
+    {
+      return modifier is GeometryShapeDeformer || modifier is GeometryTerrainOffset;
     }
     
    
