@@ -15,7 +15,7 @@ namespace Welnevio
 
     public override float GetJumpStrength( Jump jump )
     {      
-      var g= jump.gravity == null ? Gravity.EarthGravity : jump.gravity.strength.GetGravityStrength( jump.gravity );
+      var g= jump.gravity == null || jump.gravity.strength == null ? Gravity.EarthGravity : jump.gravity.strength.GetGravityStrength( jump.gravity );
 
       if( airControlAmount > 0 )
       {
