@@ -66,9 +66,8 @@ namespace Welnevio
             for( var i = 0 ; i < numStrands ; i++ )
             {
                 var strandPart  = CreateStrandPart( i );
-                // 5 strands give 0, 0.25, 0.5, 0.75, 1; a single strand divides by zero and gives
-                // NaN.
-                var normalizedI = ( i ) / (float) ( numStrands - 1 );
+                // 5 strands give 0, 0.25, 0.5, 0.75, 1; a single strand uses 0.
+                var normalizedI = numStrands > 1 ? ( i ) / (float) ( numStrands - 1 ) : 0f;
 
                 var pos         = strandHeightPositions.Sample( normalizedI ) * height;
                 // A curve value of 0.25 becomes 90 degrees, so 0 to 1 covers a full turn.
@@ -143,7 +142,7 @@ namespace Welnevio
         {
             var vertices    = new List<Vector2>();
 
-            var normalizedX = index / (float) ( numStrands - 1 );
+            var normalizedX = numStrands > 1 ? index / (float) ( numStrands - 1 ) : 0f;
             var size        = strandSize.Sample( normalizedX );
 
             var width       = strandWidth.Sample( normalizedX ) * size;
