@@ -47,6 +47,9 @@ public partial class LocaleLabel3D:Label3D, iLocalizable
 
     public void UpdateLocalization()
     {
+        if ( locale == null )
+            return;
+
         Text = locale.currentValue;
     }
 }
