@@ -11,7 +11,7 @@ namespace Welnevio
   {
     /// <summary>
     /// The names must stay as they are: their text becomes the shader expression, and the last two
-    /// letters after "_" become a swizzle.
+    /// letters after "_" become a swizzle (YW selects the second pair, zw).
     /// </summary>
     public enum MeshUV
     {
@@ -44,11 +44,13 @@ namespace Welnevio
 
       string value = meshUV + "";
 
-      // CUSTOM0_YW becomes "CUSTOM0.yw" and COLOR_ZW becomes "COLOR.zw". UV and UV2 are at most
+      // CUSTOM0_YW becomes "CUSTOM0.zw" and COLOR_ZW becomes "COLOR.zw". UV and UV2 are at most
       // three characters long and pass through unchanged.
       if( value.Length > 3 && value[ value.Length - 3] == '_' )
       {
         string rightSide = "." + value.Substring( value.Length - 2).ToLowerInvariant();
+
+        if( rightSide == ".yw" ) { rightSide = ".zw"; }
 
         value = value.Substring( 0, value.Length - 3 ) + rightSide;
       }
