@@ -68,7 +68,7 @@ namespace Welnevio
 			{
 				value = Mathf.Max( 0, -relativeMotion.Y );
 			}
-			_lastInput = value * speedMultiply;
+			_lastInput += value * speedMultiply;
 				
             UpdateSensorUsage();
             
