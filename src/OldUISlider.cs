@@ -52,6 +52,9 @@ public partial class OldUISlider:Node, IAssemblyReload
                         if ( mouse.ButtonIndex == MouseButton.WheelUp ) { factor.Y *= -1; }
                         if ( mouse.ButtonIndex == MouseButton.WheelLeft ) { factor.X *= -1; }
 
+                        if ( mouse.ButtonIndex == MouseButton.WheelUp || mouse.ButtonIndex == MouseButton.WheelDown ) { factor.X = 0; }
+                        else { factor.Y = 0; }
+
                         // Zeroes the axis the slider does not move on, so a sideways wheel cannot
                         // shift a vertical handle.
                         if ( direction == Direction.Horizontal ) { factor.Y = 0; }
@@ -85,14 +88,14 @@ public partial class OldUISlider:Node, IAssemblyReload
         // With Direction.Both neither branch runs, so the handle keeps its size.
         if ( direction == Direction.Vertical )
         {
-            number.value = Mathf.Min( 10 , background.Size.Y - Mathf.Max( 10, scrollTarget.Size.Y - scrollContainer.Size.Y)
+            number.value = Mathf.Max( 10 , background.Size.Y - Mathf.Max( 10, scrollTarget.Size.Y - scrollContainer.Size.Y)
             );
             c.SetUIStyleNumberProperty( UIStyleNumberProperty.Height, number );
         }
 
         if ( direction == Direction.Horizontal )
         {
-            number.value = Mathf.Min( 10 , background.Size.X - Mathf.Max( 10, scrollTarget.Size.X - scrollContainer.Size.X)
+            number.value = Mathf.Max( 10 , background.Size.X - Mathf.Max( 10, scrollTarget.Size.X - scrollContainer.Size.X)
             );
             c.SetUIStyleNumberProperty( UIStyleNumberProperty.Width, number );
         }
