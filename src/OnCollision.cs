@@ -110,13 +110,11 @@ namespace Welnevio
 
 
 
-            if ( !Selector.IsSelecting( selector , n ) )
+            if ( Selector.IsSelecting( selector , n ) )
             {
-                return;
+                Action.Trigger( onExit );
+                this.onExitSlot.DispatchEvent( n );
             }
-
-            Action.Trigger( onExit );
-            this.onExitSlot.DispatchEvent( n );
 
             // Nodes that entered while onInside or the manager was null never got a per-frame
             // callback.
