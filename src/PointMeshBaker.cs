@@ -73,7 +73,7 @@ public partial class PointMeshBaker:Node
 
 				var np = normalImage.GetPixel( ni , nj );
 				// Maps stored 0..1 channels to -1..1, so 0.5 becomes 0.
-				var n = np.SRGBtoLinear().ToVector3() * 2 - Vector3.One;
+				var n = np.ToVector3() * 2 - Vector3.One;
 
 				geometry.AddPoint( pPos, color.SRGBtoLinear(), n, 0 );
 				pixelCount ++;
