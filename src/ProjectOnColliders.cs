@@ -11,6 +11,10 @@ namespace Welnevio
 			var world = GetWorld3D();
 
 			var ray = new PhysicsRayQueryParameters3D();
+			ray.CollideWithAreas = collideWithAreas;
+			ray.CollideWithBodies = collideWithBodies;
+			ray.HitFromInside = hitFromInside;
+			ray.HitBackFaces = hitBackFaces;
 
 			var direction = rayDirection.Normalized();
 
@@ -27,7 +31,7 @@ namespace Welnevio
 					if( !p.visible )
 						return;
 
-					ray.From = p.globalPosition;
+					ray.From = p.globalPosition + rayOffset;
 					ray.To = ray.From + direction * rayLength;
 					var cull = CollisionData.FindCollision
 					(
