@@ -218,7 +218,7 @@ public partial class CCImporter:Node
 
 				meshInstance.SetSurfaceOverrideMaterial( i, material);
 
-				if ( ccMaterials == null )
+				if ( ccMaterials == null || ( overwriteMaterial != null && !( overwriteMaterial is CustomMaterial ) ) )
 				{
 					continue;
 				}
