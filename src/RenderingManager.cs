@@ -107,7 +107,7 @@ public partial class RenderingManager:Node
     {
         if ( properties == null ) return null;
 
-        return Arrays.Find(properties, (p) => p.GetPropertyName().propertyName == name.propertyName );
+        return Arrays.Find(properties, (p) => p != null && p.GetPropertyName().propertyName == name.propertyName );
     }
 
     public override void _Ready()
