@@ -295,6 +295,8 @@ namespace Welnevio
                 (
                     n => Nodes.LogInfo( n )
                 );
+
+                return;
             }
 
             foreach ( Sensor s in sensors )
@@ -318,6 +320,8 @@ namespace Welnevio
 
 
             SensorManager manager = Unique<SensorManager>.Get();
+
+            if ( manager == null ) { return; }
 
             foreach ( Sensor s in sensors )
             {
