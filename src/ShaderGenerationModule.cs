@@ -78,10 +78,9 @@ namespace Welnevio
       string data = " { " + Lists.Map( members, (t) => { return "\"" + t.Item1 + "\":" + t.Item2; } ).Join( ", " ) + " } ";
 
 
-      // The "hash" is the prefix plus the length of the serialized settings, so two settings with
-      // the same text length give the same value. For a class starting "Dis" with 42 characters of
-      // data this returns "dis.42".
-      return t + "." + data.Length;
+      // The hash is the prefix plus a SHA-256 of the serialized settings, so settings with different
+      // text give different values.
+      return t + "." + data.Sha256Text();
     }
 
     public static List<ShaderCode> IncludeFromLibrary( string path )
