@@ -55,7 +55,7 @@ namespace Welnevio
 
       // Custom formulas refer to masks as _m0_, _m1_ and so on; the trailing underscore stops _m1_
       // matching inside _m10_.
-      var maskFormulaCode = customMaskFormula;
+      var maskFormulaCode = customMaskFormula ?? "";
 
       for ( int i = 0; i < numMasks; i++ )
       {

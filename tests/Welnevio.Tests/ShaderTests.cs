@@ -69,6 +69,8 @@ public class ShaderTests
 	{
 		Assert.Equal( "float c = max( pMask0, pMask1 ) * _m2_",
 			SpatialMaskFormulaTypeUtility.GetCombiningCode( SpatialMaskFormulaType.Custom, "max( _m0_, _m1_ ) * _m2_", "c", "p", 2 ) );
+		// A custom type whose formula is still unset adds nothing instead of throwing.
+		Assert.Equal( "float c = ", SpatialMaskFormulaTypeUtility.GetCombiningCode( SpatialMaskFormulaType.Custom, null, "c", "p", 2 ) );
 	}
 	[Fact]
 	public void PointsMoveThroughTheSpacesBetweenOneStepAtATime()
