@@ -138,12 +138,12 @@ namespace Welnevio
 
         if( offset)
         {
-            _domainOffsetName = name;
+            _domainOffsetName = name + "Offset";
         }
 
         if( intensity)
         {
-            // Only intensity gets a suffix. Scale, value and offset all take the bare name, and a
+            // Offset and intensity get a suffix. Scale and value take the bare name, and a
             // false flag leaves that field as it was, which may still be null.
             _domainIntensityName = name + "Intensity";
         }       
@@ -372,7 +372,7 @@ namespace Welnevio
 
             if( DomainMode.Texture_Scale_Offset == _domainMode)
             {
-              scaleString += " + " + _domainOffsetName + scaleSelect;
+              scaleString += " + " + _domainOffsetName;
             }
             else if( DomainMode.Texture_Scale_Intensity == _domainMode) 
             {
