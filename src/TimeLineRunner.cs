@@ -722,11 +722,12 @@ namespace Welnevio
 			if( Time.GetTicksMsec() / 1000.0 - last > waitTime )
 			{
 				action();
+				return Time.GetTicksMsec() / 1000.0;
 			}
 
-			// The time is returned whether or not the action ran, so the budget restarts every
-			// call.
-			return Time.GetTicksMsec() / 1000.0;
+			// A fresh time is returned only when the action ran; otherwise last is returned so
+			// elapsed time keeps adding up.
+			return last;
 		}
 	}
 
