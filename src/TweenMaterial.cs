@@ -28,9 +28,6 @@ public partial class TweenMaterial:SequenceAction, Animator
     Temporary_Duplicate_For_Each_Tween
   }
 
-  ColorProperty[] colors = System.Array.Empty<ColorProperty>();
-  FloatProperty[] floats = System.Array.Empty<FloatProperty>();
-
   MaterialAssignmentMode assignmentMode = MaterialAssignmentMode.Temporary_Duplicate_For_Each_Tween;
 
   public void OnAnimatorStart(){}
@@ -67,7 +64,8 @@ public partial class TweenMaterial:SequenceAction, Animator
       return;
     }
     var from = MaterialSurfaceContainer.From(target, index);
-    var fromMat = from.GetMaterialInSlot<Material>(slot);
+    // An empty slot starts from toMaterial itself.
+    var fromMat = from.GetMaterialInSlot<Material>(slot) ?? toMaterial;
     // fromMat is read before this call, so start values come from the material that was in the
     // slot, not from any copy placed there.
     SetAssignedMaterial(fromMat);
@@ -76,9 +74,10 @@ public partial class TweenMaterial:SequenceAction, Animator
     var start = tl.position;
 
     var materialDelta = MaterialDelta.Create(fromMat,toMaterial);
-    // Kept in fields because the span callback reads these arrays on every update.
-    colors = materialDelta.colorProperties.ToArray();
-    floats = materialDelta.floatProperties.ToArray();
+    // Kept in locals so each span callback reads the arrays of its own trigger on every update.
+    var colors = materialDelta.colorProperties.ToArray();
+    var floats = materialDelta.floatProperties.ToArray();
+    var tweenMaterial = _assignedMaterial;
     // Start values share indexes with colors and floats, so i must advance for every entry, even
     // skipped ones.
     var fromColors = new Godot.Color[ colors.Length];
@@ -122,9 +121,9 @@ public partial class TweenMaterial:SequenceAction, Animator
         foreach(var c in colors)
         {
           // Written only while this action is still registered as animating the property.
-          if(AnimationManager.IsAnimating(this, _assignedMaterial, c.propertyName))
+          if(AnimationManager.IsAnimating(this, tweenMaterial, c.propertyName))
           {
-            c.ApplyLerped( _assignedMaterial, fromColors[i], targetPhase  );
+            c.ApplyLerped( tweenMaterial, fromColors[i], targetPhase  );
           }
           i++;
         }
@@ -132,9 +131,9 @@ public partial class TweenMaterial:SequenceAction, Animator
         i = 0;
         foreach(var f in floats)
         {
-          if(AnimationManager.IsAnimating(this, _assignedMaterial, f.propertyName))
+          if(AnimationManager.IsAnimating(this, tweenMaterial, f.propertyName))
           {
-            f.ApplyLerped( _assignedMaterial, fromFloats[i], targetPhase );
+            f.ApplyLerped( tweenMaterial, fromFloats[i], targetPhase );
           }
           i++;
         }
@@ -144,16 +143,16 @@ public partial class TweenMaterial:SequenceAction, Animator
         {
           foreach(var c in colors)
           {
-            AnimationManager.EndAnimation(this, _assignedMaterial, c.propertyName);
+            AnimationManager.EndAnimation(this, tweenMaterial, c.propertyName);
           }
 
           foreach(var f in floats)
           {
-            AnimationManager.EndAnimation(this, _assignedMaterial, f.propertyName);
+            AnimationManager.EndAnimation(this, tweenMaterial, f.propertyName);
           }
 
           // The per-tween copy is dropped and toMaterial itself ends up in the slot.
-          if(MaterialAssignmentMode.Temporary_Duplicate_For_Each_Tween == assignmentMode)
+          if(MaterialAssignmentMode.Temporary_Duplicate_For_Each_Tween == assignmentMode && _assignedMaterial == tweenMaterial)
           {
             _assignedMaterial = null;
             MaterialSurfaceContainer.From(target, index).SetMaterialInSlot(slot, toMaterial);
