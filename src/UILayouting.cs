@@ -72,9 +72,9 @@ namespace Welnevio
 			var pWidth = parent == null ? UI.GetWindowWidth(control) : GetWidth(parent);
 			var pHeight = parent == null ? UI.GetWindowHeight(control) : GetHeight(parent);
 
-			// Without a Left or Right style, the parent's own position is kept as the fallback.
-			var px = parent == null ? 0f : parent.Position.X;
-			var py = parent == null ? 0f : parent.Position.Y;
+			// Without a Left or Right style, the control is placed at the parent's origin.
+			var px = 0f;
+			var py = 0f;
 
 			if (!UINumber.IsNullOrNone(container, UIStyleNumberProperty.Left))
 			{
