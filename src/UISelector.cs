@@ -35,7 +35,7 @@ public partial class UISelector:Resource
 
         if( value == Value.True || value == Value.False )
         {
-            return container.GetUISelectorFlags().Contains( flag ) == ( value == Value.True );
+            return container.GetParentUISelectorFlags().Contains( flag ) == ( value == Value.True );
         }
 
         return true;
