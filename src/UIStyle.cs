@@ -501,7 +501,7 @@ public partial class UIStyle:
                     // The shader entry is matched by propertyName. A matching entry without a
                     // number gives null, so the lookup continues elsewhere rather than stopping on
                     // an empty slot.
-                    var prop = Arrays.Find( numberProperties, n => n.floatPropertyName.propertyName == shaderPropertyName );
+                    var prop = Arrays.FindNonNull( numberProperties, n => n.floatPropertyName?.propertyName == shaderPropertyName );
                     
                     if(prop != null && prop.number != null)
                     {
