@@ -170,8 +170,8 @@ namespace Welnevio
         }
       }
 
-      // Adds the twin's half-edge id, not its face id.
-      cell.neighbors.Add( halfEdge.Twin.id );
+      // Adds the cell index of the face on the other side of the twin half-edge.
+      cell.neighbors.Add( halfEdge.Twin.face.generator.ID );
       cell.boundaries.Add( halfEdge.origin.id );
     }
   }

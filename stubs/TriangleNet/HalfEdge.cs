@@ -7,14 +7,15 @@ using TriangleNet.Geometry;
 namespace TriangleNet.Topology.DCEL
 {
 	/// <summary>
-	/// Directed Voronoi edge of one cell, from origin to next.origin; the twin runs the other way
-	/// in the neighbouring cell. next is null at the open end of a hull cell.
+	/// Directed Voronoi edge of one cell (face), from origin to next.origin; the twin runs the
+	/// other way in the neighbouring cell. next is null at the open end of a hull cell.
 	/// </summary>
 	public class HalfEdge
 	{
 		public int id;
 		public Point origin;
 		public HalfEdge next;
+		public Face face;
 
 		internal HalfEdge twin;
 

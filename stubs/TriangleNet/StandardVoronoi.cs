@@ -144,6 +144,7 @@ namespace TriangleNet.Voronoi
 				foreach ( var ( origin, neighbour ) in loop )
 				{
 					var edge = new HalfEdge( _edgeCount++, origin );
+					edge.face = face;
 					halfEdges[ ( v, neighbour ) ] = edge;
 
 					if ( halfEdges.TryGetValue( ( neighbour, v ), out var twin ) )
