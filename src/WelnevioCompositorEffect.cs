@@ -115,6 +115,8 @@ namespace Welnevio
 
     public override void _Notification( int what )
     {
+      if( context == null ){ return; }
+
       RDShader _shader = context.shader;
         
       context.Verbose( "Got notification: ", what );
