@@ -146,11 +146,12 @@ public partial class _XX_BakingPass:Resource
     {
         for ( int i = 0; i < bakingOutputs.Length; i++ )
         {
-            // Stops at the first output of the type, so a second Custom output with another name
-            // is never checked.
-            if ( bakingOutputs[ i ].bakingTarget.type == bakingTargetType )
+            // Custom outputs must also match the custom name; other outputs of the type are
+            // still checked.
+            if ( bakingOutputs[ i ].bakingTarget.type == bakingTargetType &&
+                 ( bakingTargetType != BakingTargetType.Custom || customType == bakingOutputs[ i ].bakingTarget.customType ) )
             {
-                return bakingTargetType != BakingTargetType.Custom || customType == bakingOutputs[ i ].bakingTarget.customType;
+                return true;
             }
         }
 
