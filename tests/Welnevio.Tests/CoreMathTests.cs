@@ -7,7 +7,7 @@ namespace Welnevio.Tests;
 
 public class CoreMathTests
 {
-	// J55: Arrays helpers, including the extension forms UIImage and FoliageQualitySettings call.
+	// Arrays helpers, including the extension forms UIImage and FoliageQualitySettings call.
 	[Fact]
 	public void ArraysAddFindRemoveAndClosest()
 	{
@@ -29,7 +29,7 @@ public class CoreMathTests
 		Assert.Equal( 2, levels.SecondClosestIndex( close, 80, l => l ) );
 	}
 
-	// J56: BooleanLogic.Binary over the whole truth table.
+	// BooleanLogic.Binary over the whole truth table.
 	[Theory]
 	[InlineData( BooleanLogicBinaryOperator.AND, "FFFT" )]
 	[InlineData( BooleanLogicBinaryOperator.OR, "FTTT" )]
