@@ -659,7 +659,7 @@ namespace Welnevio
 	{
 		public const double waitTime = 1.0 / 60.0;
 
-		public static async Task Wait( double waitTime = 1.0 / 60.0 )
+		public static async Task Wait( double waitTime = Async.waitTime )
 		{
 			// The wait is truncated to whole milliseconds: 1/60 s becomes 16 ms.
 			await Task.Delay( (int)( waitTime * 1000 ) );
@@ -692,7 +692,7 @@ namespace Welnevio
 			return now;
 		}
 
-		public static async Task<double> WaitIfExceeded( double last, double waitTime = 1.0 / 60.0 )
+		public static async Task<double> WaitIfExceeded( double last, double waitTime = Async.waitTime )
 		{
 			// last and waitTime are in seconds. Once more than waitTime has passed since last, it
 			// yields and returns a fresh timestamp. Otherwise it returns last unchanged, so
@@ -706,7 +706,7 @@ namespace Welnevio
 			return last;
 		}
 
-		public static async Task<double> WaitIfExceeded( double last, Node node, double waitTime = 1.0 / 60.0 )
+		public static async Task<double> WaitIfExceeded( double last, Node node, double waitTime = Async.waitTime )
 		{
 			if( Time.GetTicksMsec() / 1000.0 - last > waitTime )
 			{
@@ -717,7 +717,7 @@ namespace Welnevio
 			return last;
 		}
 
-		public static double DoIfExceeded( double last, System.Action action, double waitTime = 1.0 / 60.0 )
+		public static double DoIfExceeded( double last, System.Action action, double waitTime = Async.waitTime )
 		{
 			if( Time.GetTicksMsec() / 1000.0 - last > waitTime )
 			{
