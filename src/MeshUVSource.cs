@@ -61,9 +61,5 @@ namespace Welnevio
         target + " = " + value +";"
       );
     }
-
-		#pragma warning disable
-
-    #pragma warning restore
   }
 }

@@ -124,10 +124,5 @@ namespace Welnevio
 
       return ToVariants( Lists.From<ShaderCode>( new StringShaderCode( code ) ) );
     }
-
-
-    #pragma warning disable
-
-    #pragma warning restore
   }
 }

@@ -67,9 +67,5 @@ namespace Welnevio
 
       return output;
     }
-
-		#pragma warning disable
-
-    #pragma warning restore
   }
 }

@@ -14,9 +14,5 @@ namespace Welnevio
     /// nothing. UVChannel sets uniformGroup before calling.
     /// </summary>
     public abstract List<ShaderCode> ModifyUV( ShaderGenerationContext context, string uvTarget );
-
-		#pragma warning disable
-
-    #pragma warning restore
   }
 }

@@ -51,9 +51,5 @@ namespace Welnevio
 
       return ToVariants( uvChannels );
     }
-
-		#pragma warning disable
-
-    #pragma warning restore
   }
 }

@@ -92,9 +92,5 @@ namespace Welnevio
 
       return null;
     }
-
-		#pragma warning disable
-
-    #pragma warning restore
   }
 }

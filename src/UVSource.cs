@@ -14,9 +14,5 @@ namespace Welnevio
     /// before the modifier, always with offsetIndex 0.
     /// </summary>
     public abstract List<ShaderCode> GetUV( ShaderGenerationContext context, string target, int offsetIndex );
-
-		#pragma warning disable
-
-    #pragma warning restore
   }
 }
