@@ -170,7 +170,7 @@ namespace Welnevio
         }
       }
 
-      // Adds the cell index of the face on the other side of the twin half-edge.
+      // The twin half-edge bounds the neighbouring cell, so its face gives that cell's index.
       cell.neighbors.Add( halfEdge.Twin.face.generator.ID );
       cell.boundaries.Add( halfEdge.origin.id );
     }

@@ -148,8 +148,7 @@ public partial class _XX_BakingPass:Resource
         {
             // Custom outputs must also match the custom name; other outputs of the type are
             // still checked.
-            if ( bakingOutputs[ i ].bakingTarget.type == bakingTargetType &&
-                 ( bakingTargetType != BakingTargetType.Custom || customType == bakingOutputs[ i ].bakingTarget.customType ) )
+            if ( bakingOutputs[ i ].IsType( bakingTargetType, customType ) )
             {
                 return true;
             }
