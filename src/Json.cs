@@ -386,16 +386,16 @@ namespace Welnevio
         }
 
         /// <summary>
-        /// Array steps parse the segment as an index, and a non-number becomes -1, which Get does
-        /// not catch.
+        /// Array steps parse the segment as an index; a non-number or an index outside the array
+        /// gives null.
         /// </summary>
         public T ByPath<T>(params string[] path) where T : JSONData
         {
             JSONData r = this;
             for (var i = 0; i < path.Length; i++)
             {
-                // Only the last segment may reach a plain value; earlier ones must be containers.
-                if (i != path.Length - 1 && r.dataType != JSONDataType.OBJECT && r.dataType != JSONDataType.ARRAY)
+                // Every segment steps into a container; only the last may reach a plain value.
+                if (r.dataType != JSONDataType.OBJECT && r.dataType != JSONDataType.ARRAY)
                 {
                     return null;
                 }
@@ -408,7 +408,7 @@ namespace Welnevio
                 {
                     JSONArray jsonArray = (JSONArray)r;
                     int index = RegexUtility.ParseInt(path[i], -1);
-                    r = jsonArray.Get(index);
+                    r = index >= 0 && index < jsonArray.size ? jsonArray.Get(index) : null;
                 }
                 if (r == null)
                 {

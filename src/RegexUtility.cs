@@ -544,10 +544,21 @@ public static class RegexUtility
     /// <summary>
     /// Reads the first three character pairs after '#', and alpha is always 1. For example
     /// "#ff8000" gives 1, 128/255 (about 0.502) and 0. Characters after the sixth are ignored.
+    /// The short form "#f80" stands for "#ff8800"; other text shorter than six gives the alternative.
     /// </summary>
     public static Color ParseHexColor( string source, Color alternative )
     {
       source = Remove( source, @"^#" );
+
+      if( source.Length == 3 )
+      {
+        source = Replace( source, "(.)", "$1$1" );
+      }
+
+      if( source.Length < 6 )
+      {
+        return alternative;
+      }
 
       var values = new List<float>();
 

@@ -7,8 +7,8 @@ using System.Runtime.CompilerServices;
 namespace Welnevio
 {
 /// <summary>
-/// The builder, open-element stack and depth cache are never cleared, so a second call returns the
-/// earlier output followed by the new.
+/// The builder and depth cache are cleared after each document, so every call returns only its own
+/// output.
 /// </summary>
 public class XMLSerializer
 {
@@ -27,11 +27,12 @@ public class XMLSerializer
 
   public static string Unescape( string escapedText )
   {
-    escapedText = RegexUtility.Replace( escapedText, "&amp;", "&" );
+    // "&amp;" is unescaped last, so an entity it leaves, e.g. "&amp;lt;" becoming "&lt;", stays.
     escapedText = RegexUtility.Replace( escapedText, "&lt;", "<" );
     escapedText = RegexUtility.Replace( escapedText, "&gt;", ">" );
     escapedText = RegexUtility.Replace( escapedText, "&apos;", "'" );
     escapedText = RegexUtility.Replace( escapedText, "&quot;", "\"" );
+    escapedText = RegexUtility.Replace( escapedText, "&amp;", "&" );
     
     return escapedText;
   }
@@ -113,7 +114,11 @@ public class XMLSerializer
     // A depth of -1 closes every element still open.
     ClosePreviousElements( -1 );
 
-    return sb.ToString();
+    var xml = sb.ToString();
+    sb.Clear();
+    depthMap.Clear();
+
+    return xml;
   }
 
   public string SerializeHtml( XMLNode node )

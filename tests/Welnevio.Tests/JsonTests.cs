@@ -15,6 +15,9 @@ public class JsonTests
 		Assert.Equal( "x\nA", a.Get( 2 ).stringValue );
 		Assert.True( json.ByPath<JSONValue>( "b", "c" ).booleanValue );
 		Assert.Equal( JSONDataType.NULL, json.ByPath<JSONValue>( "b", "d" ).dataType );
+		Assert.Null( json.ByPath<JSONValue>( "b", "c", "x" ) );
+		Assert.Null( json.ByPath<JSONValue>( "a", "x" ) );
+		Assert.Null( json.ByPath<JSONValue>( "a", "3" ) );
 		Assert.Equal( 0, json.GetObject( "e" ).size );
 
 		Assert.Equal( 100000.0, JSON.Parse( "[1e5]" ).AsArray().Get( 0 ).numberValue );

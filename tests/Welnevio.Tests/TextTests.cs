@@ -69,6 +69,7 @@ public class TextTests
 		Assert.Equal( -42, RegexUtility.ParseInt( "-42" ) );
 		Assert.Equal( 7, RegexUtility.ParseInt( "4x", 7 ) );
 		Assert.Equal( new Color( 1, 128 / 255f, 0 ), RegexUtility.ParseColor( "#ff8000", Colors.Black ) );
+		Assert.Equal( new Color( 1, 136 / 255f, 0 ), RegexUtility.ParseColor( "#f80", Colors.Black ) );
 		Assert.Equal( new Color( 1, 0.5f, 0, 0.5f ), RegexUtility.ParseColor( "rgba(255, 50%, 0, 0.5)", Colors.Black ) );
 		Assert.Equal( "a/b", RegexUtility.NormalizePath( "\\a//b/" ) );
 		Assert.Equal( "res://addons/x.png", RegexUtility.Join( "res://addons", "x.png" ) );

@@ -56,10 +56,13 @@ public class XmlTests
 	{
 		var doc = new XMLReader().Read( "<a x=\"&quot;\"><b>t&lt;</b><script>a&gt;b</script></a>" );
 
-		var xml = new XMLSerializer().SerializeXMLNode( doc );
+		var serializer = new XMLSerializer();
+		var xml = serializer.SerializeXMLNode( doc );
 
 		Assert.Equal( "\n  <a x=\"&quot;\">\n    <b>t&lt;</b>\n    <script>a>b\n    </script>\n  </a>", xml );
 		Assert.Equal( "a &amp; &lt;b&gt;", XMLSerializer.Escape( "a & <b>" ) );
 		Assert.Equal( "a & <b>", XMLSerializer.Unescape( "a &amp; &lt;b&gt;" ) );
+		Assert.Equal( xml, serializer.SerializeXMLNode( doc ) );
+		Assert.Equal( "&lt;", XMLSerializer.Unescape( "&amp;lt;" ) );
 	}
 }
