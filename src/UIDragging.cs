@@ -120,12 +120,17 @@ namespace Welnevio
 				{
 					var mouseEvent = ie as InputEventMouseButton;
 
-					// Only a release reaches this branch; it expects the button to have been
-					// registered by a previous press, otherwise FindIndex returns -1 and the
-					// indexer throws.
+					// Only a release reaches this branch; a button that this control is not
+					// dragging, such as one pressed elsewhere or rejected by the callback, is ignored.
 					if (mouseEvent != null && !mouseEvent.Pressed)
 					{
 						var mouseIndex = instance.mouseEventsDragging.FindIndex(me => me.mouseButton == mouseEvent.ButtonIndex);
+
+						if (mouseIndex == -1 || !instance.mouseEventsDragging[mouseIndex].dragging)
+						{
+							return;
+						}
+
 						instance.mouseEventsDragging[mouseIndex].dragging = false;
 
 						var callbackIndex = instance.mouseEvents.FindIndex(md => md.mouseButton == mouseEvent.ButtonIndex);

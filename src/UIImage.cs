@@ -487,7 +487,7 @@ namespace Welnevio
 				}
 			}
 			
-			ShaderUINumber sui = numberProperties.Find( n => n.floatPropertyName.propertyName == shaderPropertyName );
+			ShaderUINumber sui = numberProperties.Find( n => n != null && n.floatPropertyName != null && n.floatPropertyName.propertyName == shaderPropertyName );
 
 			if( sui != null )
 			{
@@ -726,7 +726,7 @@ namespace Welnevio
 				}
 			}
 
-			ShaderUIColor suc = colorProperties.Find( c => c.colorPropertyName.propertyName == shaderPropertyName );
+			ShaderUIColor suc = colorProperties.Find( c => c != null && c.colorPropertyName != null && c.colorPropertyName.propertyName == shaderPropertyName );
 			
 			if( suc == null)
 			{
