@@ -35,13 +35,19 @@ public partial class SequenceActionReference:SequenceAction
         // during its own trigger is forwarded too.
         int referenceID = referencedSequenceAction.GetLastSequenceActionID() + 1;
 
-        Action<SequenceActionFinishedEvent> entry = se =>
+        var targetDone = referencedSequenceAction.onSequenceDone;
+
+        Action<SequenceActionFinishedEvent> entry = null;
+        entry = se =>
         {
-            // The target may also run for other callers; only the run started here is forwarded.
+            // The target may also run for other callers; only the run started here is forwarded,
+            // and the entry stays attached until that run finishes.
             if( se.id != referenceID )
             {
                 return;
             }
+
+            targetDone.RemoveAction( entry );
 
             if( se.success )
             {
@@ -52,7 +58,7 @@ public partial class SequenceActionReference:SequenceAction
             DispatchCancelled( ownID );
         };
 
-        referencedSequenceAction.onSequenceDone.Once( entry );
+        referencedSequenceAction.onSequenceDone.AddAction( entry );
 
         referenceID = referencedSequenceAction.TriggerSequenceAndGetID();
 
