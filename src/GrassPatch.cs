@@ -819,9 +819,9 @@ namespace Welnevio
       
       for( int i = 0; i < points.Count -1; i ++ )
       {
-        // Divides by Count - 2, so t reaches 1 at the last rolled point; with only two points this
-        // divides by zero.
-        float t = ((float) i)/ ( points.Count - 2 );
+        // Divides by Count - 2, so t reaches 1 at the last rolled point; with only two points the
+        // single rolled point gets t 0.
+        float t = ((float) i)/ Mathf.Max( 1, points.Count - 2 );
   
         var roll2 = rolling2 == null ? rolling: rolling2;
 

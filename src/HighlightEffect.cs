@@ -234,7 +234,15 @@ namespace Welnevio
           // For the flat overlay, only alpha is zeroed here, while the outline colour uses
           // Fade(0).
           oMaterial.albedo.Set( hdrColor.SetAlpha( 0 ) );
-          material.NextPass = oMaterial;
+
+          if( material != null )
+          {
+            material.NextPass = oMaterial;
+          }
+          else
+          {
+            material = oMaterial;
+          }
 
 
           oMaterial.opacityModulationDuration.Set( opacityModulationDuration );
@@ -341,7 +349,7 @@ namespace Welnevio
 
               if( overlayMaterialMode == OverlayMaterialMode.Flat_Overlay )
               {
-                var oMaterial = m.NextPass as OverlayMaterial;
+                var oMaterial = ( m.NextPass ?? m ) as OverlayMaterial;
                 oMaterial.albedo.Set( tweenColor.Fade( overlayOpacity ) );
                 oMaterial.opacityModulationStrength.Set( transitionModulationStrength );
               }
@@ -434,7 +442,7 @@ namespace Welnevio
 
               if( overlayMaterialMode == OverlayMaterialMode.Flat_Overlay )
               {
-                var oMaterial = m.NextPass as OverlayMaterial;
+                var oMaterial = ( m.NextPass ?? m ) as OverlayMaterial;
                 oMaterial.albedo.Set( tweenColor.Fade( overlayOpacity ) );
                 oMaterial.opacityModulationStrength.Set( transitionModulationStrength );
               }

@@ -250,10 +250,12 @@ namespace Welnevio
 			var hasAlebdoAlpha = true;
 			foreach( var n in propertyNames )
 			{
-				// With combineORM, roughness and metallic atlases are skipped; the "ao" atlas then
-				// fills empty cells with (1,1,0,1) instead of black.
+				// With combineORM, roughness and metallic atlases are skipped and their slots read
+				// the "ao" atlas (none without AO textures), which fills empty cells with (1,1,0,1)
+				// instead of black.
 				if( combineORM && ( n == "roughness" || n == "metallic" ) )
 				{
+					Sampler2DPropertyName.Create( n + "_texture" ).Set( outputMaterial, null );
 					continue;
 				}
 
@@ -304,6 +306,12 @@ namespace Welnevio
 				var combinedTexture = TextureCombinerBuffer.GridMerge( ( int ) textureSize.X, ( int ) textureSize.Y, new Color( 1, 0, 0, hasAlpha? 0 : 1 ), hasAlpha , true , alignment, textures, fillColors );
 				this.LogInfo( "Combined textures:", n );
 				samplerName.Set( outputMaterial, combinedTexture );
+
+				if( combineORM && n == "ao" )
+				{
+					outputMaterial.RoughnessTexture = combinedTexture;
+					outputMaterial.MetallicTexture = combinedTexture;
+				}
 
 				// Yields a frame after each atlas so the editor stays responsive during long
 				// merges.
@@ -477,7 +485,9 @@ namespace Welnevio
 			if( combineMeshes )
 			{
 				outputMesh = null;
-				// Removes all earlier outputs under this node before adding the new mesh instance.
+				// Removes all earlier outputs under this node before adding the new mesh instance; a
+				// container among them is forgotten, so the next separate run creates a new one.
+				if( outputContainer != null && IsAncestorOf( outputContainer ) ){ outputContainer = null; }
 				Nodes.DestroyChildren( this );
 				outputMesh = this.CreateChild<MeshInstance3D>();
 				outputMesh.Mesh = arrayMesh;

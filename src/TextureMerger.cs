@@ -258,7 +258,7 @@ public partial class TextureMerger:Node
 
             // customPositions and customSizes must each hold at least as many entries as there are
             // textures, otherwise indexing throws.
-            SetMeshCoordinates( child, customPositions[ t ], customSizes[ t ], t );
+            SetMeshCoordinates( child, customPositions[ t ], customPositions[ t ] + customSizes[ t ], t );
 
             var material =	new StandardMaterial3D();
             material.Transparency = transparencyMode;
@@ -290,8 +290,7 @@ public partial class TextureMerger:Node
     {
         var globalMin = ConvertUVtoCameraSpace( min );
         var globalMax = ConvertUVtoCameraSpace( max );
-        // size is max minus min, so the custom path treats customSizes as the far corner in UV
-        // rather than a width and height.
+        // size is max minus min; the custom path passes position plus size as max.
         var size = globalMax - globalMin;
 
         var meshResource = new QuadMesh();

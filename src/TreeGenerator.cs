@@ -490,7 +490,7 @@ public partial class TreeGenerator:Node3D
 
                 float level = tb.level / (float) maxLevel;
 
-                int numSubdivisions = Mathf.CeilToInt( levelToSubdivisionNoise.Sample( level ) );
+                int numSubdivisions = Mathf.Max( 1, Mathf.CeilToInt( levelToSubdivisionNoise.Sample( level ) ) );
                 Spline ss = tb.GetSpline( this );
                 SplineCurve cc = ss.GetCurve();
 
@@ -518,7 +518,7 @@ public partial class TreeGenerator:Node3D
 
                     Pose poseOnSpline = cc.PoseAt( t );
                     float noiseRadius = random.Sample( subdivisionNoiseRange );
-                    // Noise is divided by numSubdivisions. A sample of 0 gives division by zero.
+                    // Noise is divided by numSubdivisions, which is at least 1 even for samples of 0 or below.
                     poseOnSpline.position += random.InSphere( noiseRadius * stretch * tb.height / (float)(numSubdivisions ) );
 
                     SplinePoint point = ss.CreateChild<SplinePoint>();
