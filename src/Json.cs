@@ -139,7 +139,7 @@ namespace Welnevio
         {
             var start = offset;
             offset++;
-            // Strings of 10000 or more characters throw instead of returning an error event.
+            // Strings of 10000 or more characters end lexing with an error event.
             var prevent = 10000;
             var counter = 0;
 
@@ -150,7 +150,8 @@ namespace Welnevio
 
                 if (counter == prevent)
                 {
-                    throw new Exception();
+                    Call(JSONLexerEventType.ERROR_INFINITY_PREVENTION, start);
+                    return -1;
                 }
 
                 // A backslash escapes the next character, so an escaped backslash before a quote
@@ -218,7 +219,7 @@ namespace Welnevio
             bool seenLeadingMinus = false;
             bool expectDigit = true;
             var start = offset;
-            // Numbers of 100 or more characters throw.
+            // Numbers of 100 or more characters end lexing with an error event.
             var prevent = 100;
             var counter = 0;
             while (expectDigit && offset < source.Length)
@@ -226,7 +227,8 @@ namespace Welnevio
                 counter++;
                 if (counter == prevent)
                 {
-                    throw new Exception();
+                    Call(JSONLexerEventType.ERROR_INFINITY_PREVENTION, start);
+                    return -1;
                 }
 
                 char n = source[offset];
@@ -277,8 +279,6 @@ namespace Welnevio
 
         private bool MatchNextThree(int offset, char next, char second, char third)
         {
-            // The bound also fails when the word ends the input, so a source ending in "true"
-            // reports ERROR_EXPECTED_TRUE.
             if ((offset + 3) >= source.Length)
             {
                 return false;
@@ -300,7 +300,6 @@ namespace Welnevio
 
         private bool MatchNextFour(int offset, char next, char second, char third, char fourth)
         {
-            // A source ending in "false" fails this check in the same way.
             if ((offset + 4) >= source.Length)
             {
                 return false;

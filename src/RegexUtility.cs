@@ -203,6 +203,14 @@ public static class RegexUtility
       return "0";
     }
 
+    /// <summary>
+    /// Floats are written from their own digits, so 0.1f gives "0.1" and not the digits of the
+    /// widened double.
+    /// </summary>
+    public static string NumberToString(float value)
+    {
+      return value.ToString( "G", CultureInfo.InvariantCulture );
+    }
 
     /// <summary>
     /// Whole values get ".0" appended, so 3 becomes "3.0", while 2.5 stays "2.5".

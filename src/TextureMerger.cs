@@ -113,6 +113,8 @@ public partial class TextureMerger:Node
 
         
         X_textureMergerViewport.Size = (Vector2I) textureSize;
+        // Size 2 spans the shorter side, which ConvertUVtoCameraSpace maps to -1..1.
+        X_mergerCamera.KeepAspect = textureSize.Y > textureSize.X ? Camera3D.KeepAspectEnum.Width : Camera3D.KeepAspectEnum.Height;
         // Its own World3D keeps the layout quads out of the surrounding scene and keeps scene
         // geometry out of the atlas.
         X_textureMergerViewport.OwnWorld3D = true;
@@ -169,22 +171,22 @@ public partial class TextureMerger:Node
     
 
     /// <summary>
-    /// Maps UV 0..1 to -scale..scale along each axis. Integer division means only whole aspect
-    /// ratios map exactly: 4096x2048 gives scaleX 2, while 3000x2048 gives 1 and stretches nothing.
+    /// Maps UV 0..1 to -scale..scale along each axis, the shorter side to -1..1 and the longer one
+    /// by the aspect ratio: 3000x2048 gives scaleX 1.46.
     /// </summary>
     private Vector2 ConvertUVtoCameraSpace( Vector2 uv )
     {
-        int scaleX = 1;
-        int scaleY = 1;
+        float scaleX = 1;
+        float scaleY = 1;
         if( X_textureMergerViewport.Size.X != X_textureMergerViewport.Size.Y )
         {
             if ( X_textureMergerViewport.Size.X > X_textureMergerViewport.Size.Y )
             {
-                scaleX = X_textureMergerViewport.Size.X / X_textureMergerViewport.Size.Y;
+                scaleX = (float) X_textureMergerViewport.Size.X / X_textureMergerViewport.Size.Y;
             }
             else
             {
-                scaleY = X_textureMergerViewport.Size.Y / X_textureMergerViewport.Size.X;
+                scaleY = (float) X_textureMergerViewport.Size.Y / X_textureMergerViewport.Size.X;
             }
         }
 

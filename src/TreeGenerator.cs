@@ -191,10 +191,9 @@ public partial class TreeGenerator:Node3D
 
             for( int j = 0; j < numLeaves; j ++ )
             {
-                // Spreads leaves from t=0 to t=1 along the spline. If numLeaves is 1 or less, the
-                // divisor is zero or negative, and the single leaf gets a t that is not finite or
-                // lies outside 0..1.
-                float t = j / (numLeaves-1);
+                // Spreads the ceil(numLeaves) leaves from t=0 to t=1 along the spline; a single
+                // leaf sits at t=0.
+                float t = j / Mathf.Max( 1, Mathf.Ceil( numLeaves ) - 1 );
 
                 MeshGeometry leafGeometry = new MeshGeometry(true, true, false, false );
 

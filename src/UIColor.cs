@@ -159,7 +159,7 @@ namespace Welnevio
       var timeLine = UI.GetTimeLine( control, color.timeLine );
       // The timeline phase samples the gradient, and the sample is combined with the base color
       // using blendMode.
-      var phase = timeLine.ComputePhase( color.animationDuration, color.animationOffset );
+      var phase = ( timeLine ?? new TimeLine() ).ComputePhase( color.animationDuration, color.animationOffset );
 
       var sampled = color.animationGradient.Sample( phase );
       return ColorBlendMode.Blend( color.blendMode, color.color, sampled );

@@ -407,7 +407,7 @@ public partial class UINumber:Resource
 
         // The curve is sampled at the timeline phase and scales the resolved value. A curve value
         // of 0.5 on a 40 px number gives 20 px.
-        var t = UI.GetTimeLine( control, number.timeLine ).ComputePhase( number.animationDuration, number.animationOffset );
+        var t = ( UI.GetTimeLine( control, number.timeLine ) ?? new TimeLine() ).ComputePhase( number.animationDuration, number.animationOffset );
 
         return number.animationCurve.Sample( t ) * value;
     }

@@ -38,6 +38,12 @@ public class JsonTests
 	}
 
 	[Fact]
+	public void ParseRejectsOverlongStringsWithoutThrowing()
+	{
+		Assert.Null( JSON.Parse( "[\"" + new string( 'a', 10000 ) + "\"]" ) );
+	}
+
+	[Fact]
 	public void StringifyWritesIndentedJson()
 	{
 		var json = JSON.Parse( "{\"a\":[1,\"q\\\"\"],\"b\":{},\"c\":[]}" );

@@ -75,6 +75,8 @@ public class TextTests
 		Assert.Equal( "res://addons/x.png", RegexUtility.Join( "res://addons", "x.png" ) );
 		Assert.Equal( "res://a/b", RegexUtility.ParentPath( "res://a/b/c" ) );
 		Assert.Equal( "1.234.567", RegexUtility.NumberWithThousandsSeperator( 1234567 ) );
+		Assert.Equal( "0.1", 0.1f._G() );
+		Assert.Equal( "3.0", 3f._G() );
 		Assert.Equal( "  a\n    b", "    a\n      b".Indent() );
 
 		var result = "x12y".Exec( @"(\d)(z)?(\d)" );
